@@ -1,0 +1,171 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Xml.Serialization;
+using Ionic.Utils.Zip;
+
+namespace StepDriver
+{
+    public class XmlFile
+    {
+        /// <summary>
+        /// Returns false instead of throwing on bad XML and leaves o unchanged. myReader is always
+        /// closed, so the caller must not reuse it.
+        /// </summary>
+        public static bool Read(ref object o, StreamReader myReader)
+        {
+            try
+            {
+                Type t = o.GetType();
+                XmlSerializer serializer = new XmlSerializer(t);
+                o =
+                    serializer.Deserialize(myReader);
+            }
+            catch (Exception ex)
+            {
+                Debug.Print(ex.Message);
+                return false;
+            }
+            finally
+            {
+                myReader.Close();
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// 从zip中读取xml
+        /// </summary>
+        /// <param name="o"></param>
+        /// <param name="filePath"></param>
+        /// <param name="fileName"></param>
+        /// <returns></returns>
+        public static bool ReadZips(ref object o, string filePath, string fileName)
+        {
+            try
+            {
+                // The named entry is read fully into memory; any failure, including a missing
+                // entry, returns false.
+                ZipFile read = new ZipFile(filePath);
+                Stream memoryStream = new MemoryStream();
+                Type t = o.GetType();
+                XmlSerializer serializer = new XmlSerializer(t);
+                read.Extract(fileName, memoryStream);
+                // Extract leaves the stream at its end, so it is rewound before deserializing.
+                memoryStream.Seek(0, SeekOrigin.Begin);
+                StreamReader sr = new StreamReader(memoryStream);
+                o = serializer.Deserialize(sr);
+                sr.Close();
+                read.Dispose();
+            }
+            catch (Exception ex)
+            {
+                Debug.Print(ex.Message);
+                return false;
+            }
+            return true;
+        }
+
+        public static bool ReadZip(ref object o, string filePath)
+        {
+            StreamReader myReader;
+            try
+            {
+                // Tries the archive entry pGroup.xml first. If the file can't be opened as a zip
+                // or lacks that entry, it is read as a plain XML file instead.
+                ZipFile read = new ZipFile(filePath);
+                Stream memoryStream = new MemoryStream();
+                read.Extract("pGroup.xml", memoryStream);
+                memoryStream.Seek(0, SeekOrigin.Begin);
+                myReader = new StreamReader(memoryStream);
+                read.Dispose();
+            }
+            catch
+            {
+                myReader = new StreamReader(filePath);
+            }
+            try
+            {
+                Type t = o.GetType();
+                XmlSerializer serializer = new XmlSerializer(t);
+                o = serializer.Deserialize(myReader);
+            }
+            catch (Exception ex)
+            {
+                Debug.Print(ex.Message);
+                return false;
+            }
+            finally
+            {
+                myReader.Close();
+            }
+            return true;
+        }
+        /// <summary>
+        /// Чтение файла
+        /// </summary>
+        /// <param name="o">Чтение значение</param>
+        /// <param name="filePath">Путь к файлу</param>
+        /// <returns></returns>
+        public static bool Read(ref object o, string filePath)
+        {
+            // A missing file returns false without throwing.
+            if (!File.Exists(filePath)) return false;
+            return Read(ref o, new StreamReader(filePath));
+        }
+        /// <summary>
+        /// запись в файл
+        /// </summary>
+        /// <param name="o"></param>
+        /// <param name="filePath"></param>
+        /// <returns></returns>
+        public static bool Write(object o, string filePath)
+        {
+            // Overwrites any existing file; serialization errors return false.
+            StreamWriter myWriter = new StreamWriter(filePath); //将文档写入路径path
+            try
+            {
+                Type t = o.GetType();
+                XmlSerializer serializer = new XmlSerializer(t);
+                serializer.Serialize(myWriter, o);
+            }
+            catch (Exception ex)
+            {
+                Debug.Print(ex.Message);
+                return false;
+            }
+            finally
+            {
+                myWriter.Close();
+            }
+            return true;
+        }
+        /// <summary>
+        /// 写入zip
+        /// </summary>
+        public static bool WriteZip(object o, string filePath, string filename)
+        {
+            Stream memoryStream = new MemoryStream();
+            ZipFile writer = new ZipFile(filePath);
+            try
+            {
+                Type t = o.GetType();
+                XmlSerializer serializer = new XmlSerializer(t);
+                serializer.Serialize(memoryStream, o);
+                // The XML is held in memory until Save writes the archive with this entry added.
+                writer.AddFileStream(filename, "", memoryStream);
+                writer.Save();
+            }
+            catch (Exception ex)
+            {
+                Debug.Print(ex.Message);
+                return false;
+            }
+            finally
+            {
+                writer.Dispose();
+            }
+            return true;
+        }
+    }
+}
