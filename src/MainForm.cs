@@ -1,7 +1,6 @@
 using MotorSelection;
 using MotorSelection.Definition.Enum;
 using StepDriver.CommConfig;
-using StepDriver.Config;
 using StepDriver.Definition;
 using StepDriver.ModbusComm;
 using StepDriver.Monitor;

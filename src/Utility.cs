@@ -14,7 +14,7 @@ using StepDriver.Definition;
 
 namespace StepDriver
 {
-    internal class Utility
+    internal static class Utility
     {
         internal static string AppPath = Application.StartupPath;
         internal static string Path_SoftUpdata = $@"{AppPath}\FM_Update.exe";
@@ -233,7 +233,7 @@ namespace StepDriver
             return comNames;
         }
 
-        public static string GetUiControl(Control c)
+        public static string GetUiControl(this Control c)
         {
             if (c is ComboBox)
             {

@@ -172,7 +172,7 @@ namespace StepDriver.Definition
             ErrCode errCode = Modbus.MultipleRead(ParameterList.GetGroupParams(group.ToString()), out list, processbarNotify);
             // When the read fails, the lists keep the old entries minus the ones just dropped for
             // this group.
-            if (errCode != ErrCode.ERR_CODE_OK) return errCode;
+            if (errCode != ErrCode.Success) return errCode;
 
             list.ForEach(p =>
             {

@@ -154,7 +154,7 @@ namespace StepDriver.Monitor
             List<DriverVal> driverVals;
             ErrCode errCode = Modbus.MultipleRead(outList, out driverVals, null);
             // After a failed read, the previous values stay on screen.
-            if (errCode != ErrCode.ERR_SUCCESS) return;
+            if (errCode != ErrCode.Success) return;
             List<MonitorVal> list = this.TranFormMonitorVals(outList, driverVals);
             lock (this.locker)
             {

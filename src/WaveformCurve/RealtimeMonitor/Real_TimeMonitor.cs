@@ -3,13 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using StepDriver.Definition;
-using StepDriver.Definition.NotifyManager;
+using static StepDriver.Definition.NotifyManager;
 using StepDriver.ModbusComm;
 using ZedGraph;
 using WeifenLuo.WinFormsUI.Docking;
 using Ionic.Utils.Zip;
 using System.Drawing;
-using StepDriver.WaveformCurve.View;
 
 namespace StepDriver.WaveformCurve.RealtimeMonitor
 {
@@ -1207,7 +1206,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
             this.zedGraphControl1.ScrollMinX = 0D;
             this.zedGraphControl1.ScrollMinY = 0D;
             this.zedGraphControl1.ScrollMinY2 = 0D;
-            this.zedGraphControl1.ResetScale += new System.EventHandler(this.zedGraphControl1_ResetScale);
+            this.zedGraphControl1.ZoomEvent += (control, oldState, newState) => this.zedGraphControl1_ResetScale(control, System.EventArgs.Empty);
             this.zedGraphControl1.MouseUpEvent += new ZedGraph.ZedGraphControl.ZedMouseEventHandler(this.zedGraphControl1_MouseUpEvent);
             // 
             // tableLayoutPanel2
