@@ -56,7 +56,7 @@ namespace WeifenLuo.WinFormsUI.Docking
 
             protected override void EnsureTabVisible(IDockContent content) { }
 
-            private Rectangle Bounds(int index)
+            private Rectangle TabBounds(int index)
             {
                 int x = 0;
                 for (int i = 0; i < Tabs.Count; i++)
@@ -68,19 +68,19 @@ namespace WeifenLuo.WinFormsUI.Docking
                 return Rectangle.Empty;
             }
 
-            protected override Rectangle GetTabBounds(Tab tab) => Bounds(Tabs.IndexOf(tab));
+            protected override Rectangle GetTabBounds(Tab tab) => TabBounds(Tabs.IndexOf(tab));
 
             protected override int HitTest(Point point)
             {
                 for (int i = 0; i < Tabs.Count; i++)
-                    if (Bounds(i).Contains(point)) return i;
+                    if (TabBounds(i).Contains(point)) return i;
                 return -1;
             }
 
             public override GraphicsPath GetOutline(int index)
             {
                 var path = new GraphicsPath();
-                var r = RectangleToScreen(Bounds(index));
+                var r = RectangleToScreen(TabBounds(index));
                 path.AddRectangle(DockPane.RectangleToClient(r));
                 return path;
             }
@@ -91,7 +91,7 @@ namespace WeifenLuo.WinFormsUI.Docking
                 e.Graphics.FillRectangle(SystemBrushes.Control, ClientRectangle);
                 for (int i = 0; i < Tabs.Count; i++)
                 {
-                    var r = Bounds(i);
+                    var r = TabBounds(i);
                     bool active = Tabs[i].Content == DockPane.ActiveContent;
                     e.Graphics.FillRectangle(active ? SystemBrushes.Window : SystemBrushes.ControlLight, r);
                     e.Graphics.DrawRectangle(SystemPens.ControlDark, r.X, r.Y, r.Width - 1, r.Height - 1);
