@@ -27,7 +27,7 @@ namespace StepDriver.ParamsConfig
             AllowUserToDeleteRows = false,
             RowHeadersVisible = false,
             SelectionMode = DataGridViewSelectionMode.CellSelect,
-            AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.DisplayedCells
+            AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill
         };
         private bool _filling;
 
@@ -102,16 +102,18 @@ namespace StepDriver.ParamsConfig
             _grid.Rows.Clear();
             Project.Driver.ParameterList.GetGroupParams(SelectedGroup.ToString()).FindAll(p => !p.IsHide).ForEach(p =>
             {
-                int row = _grid.Rows.Add(p.SerialNum, p.Name, null, ShowValue(p, Project.Driver.DriverValueList),
-                    Utility.GetValue(p, p.DefaultVal), Utility.GetValue(p, p.Min), Utility.GetValue(p, p.Max), p.Unit, p.Description);
+                var row = new DataGridViewRow();
+                row.CreateCells(_grid);
                 if (p.ComboBoxItems.Count > 0)
                 {
                     var cell = new DataGridViewComboBoxCell { FlatStyle = FlatStyle.Flat };
                     p.ComboBoxItems.ForEach(c => cell.Items.Add(c.Name));
-                    _grid.Rows[row].Cells[ColValue] = cell;
+                    row.Cells[ColValue] = cell;
                 }
-                _grid.Rows[row].Cells[ColValue].Value = ShowValue(p, Project.Driver.InterfaceValueList);
-                MarkModified(_grid.Rows[row]);
+                row.SetValues(p.SerialNum, p.Name, ShowValue(p, Project.Driver.InterfaceValueList), ShowValue(p, Project.Driver.DriverValueList),
+                    Utility.GetValue(p, p.DefaultVal), Utility.GetValue(p, p.Min), Utility.GetValue(p, p.Max), p.Unit, p.Description);
+                _grid.Rows.Add(row);
+                MarkModified(row);
             });
             _filling = false;
         }

@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("StepDriver")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Release")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+8d93628089b733640faeeffb1fe9c64c8fdb8520")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+8ed65bbcc15749f09c1f13307da83f2c5d7e614c")]
 [assembly: System.Reflection.AssemblyProductAttribute("StepDriver")]
 [assembly: System.Reflection.AssemblyTitleAttribute("StepDriver")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]
