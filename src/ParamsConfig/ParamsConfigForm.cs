@@ -57,11 +57,7 @@ namespace StepDriver.ParamsConfig
             }
             foreach (DataGridViewColumn column in _grid.Columns) column.ReadOnly = column.Index != ColValue;
             _grid.CellValueChanged += Grid_CellValueChanged;
-            _grid.CurrentCellDirtyStateChanged += (s, e) =>
-            {
-                if (_grid.CurrentCell is DataGridViewComboBoxCell) _grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
-            };
-            _grid.DataError += (s, e) => e.ThrowException = false;
+            _grid.CellBeginEdit += Grid_CellBeginEdit;
 
             Controls.Add(_grid);
             Controls.Add(toolStrip);
@@ -102,20 +98,27 @@ namespace StepDriver.ParamsConfig
             _grid.Rows.Clear();
             Project.Driver.ParameterList.GetGroupParams(SelectedGroup.ToString()).FindAll(p => !p.IsHide).ForEach(p =>
             {
-                var row = new DataGridViewRow();
-                row.CreateCells(_grid);
-                if (p.ComboBoxItems.Count > 0)
-                {
-                    var cell = new DataGridViewComboBoxCell { FlatStyle = FlatStyle.Flat };
-                    p.ComboBoxItems.ForEach(c => cell.Items.Add(c.Name));
-                    row.Cells[ColValue] = cell;
-                }
-                row.SetValues(p.SerialNum, p.Name, ShowValue(p, Project.Driver.InterfaceValueList), ShowValue(p, Project.Driver.DriverValueList),
+                int index = _grid.Rows.Add(p.SerialNum, p.Name, ShowValue(p, Project.Driver.InterfaceValueList), ShowValue(p, Project.Driver.DriverValueList),
                     Utility.GetValue(p, p.DefaultVal), Utility.GetValue(p, p.Min), Utility.GetValue(p, p.Max), p.Unit, p.Description);
-                _grid.Rows.Add(row);
+                var row = _grid.Rows[index];
                 MarkModified(row);
             });
             _filling = false;
+        }
+
+        /// <summary>
+        /// 有下拉选项的参数通过选项列表编辑
+        /// </summary>
+        private void Grid_CellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
+        {
+            var row = _grid.Rows[e.RowIndex];
+            var para = Project.Driver.ParameterList.GetDriverParam((string)row.Cells[ColSerial].Value);
+            if (para.ComboBoxItems.Count == 0) return;
+            e.Cancel = true;
+            var menu = new ContextMenuStrip();
+            para.ComboBoxItems.ForEach(c => menu.Items.Add(c.Name, null, (s, a) => row.Cells[ColValue].Value = c.Name));
+            var rect = _grid.GetCellDisplayRectangle(ColValue, e.RowIndex, false);
+            menu.Show(_grid, new Point(rect.Left, rect.Bottom));
         }
 
         private void MarkModified(DataGridViewRow row)

@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("StepDriver")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Release")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+8ed65bbcc15749f09c1f13307da83f2c5d7e614c")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+a8a11a1fba44d2cf4e1b0cfe3d33d786328683ef")]
 [assembly: System.Reflection.AssemblyProductAttribute("StepDriver")]
 [assembly: System.Reflection.AssemblyTitleAttribute("StepDriver")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]
