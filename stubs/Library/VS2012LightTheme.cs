@@ -1,7 +1,8 @@
 // Stand-in for the VS2012 light docking theme, a separate package of DockPanelSuite that NuGet
 // does not serve. DockPanelSuite refuses to show content without a theme of its own type, so this
 // theme takes the library's plain factories and adds a document tab strip and a pane caption
-// that draw themselves: tabs show and switch, captions show the active window's text.
+// that draw themselves (tabs show and switch, captions show the active window's text) and an
+// auto-hide strip that does not cover the docked windows.
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -21,6 +22,30 @@ namespace WeifenLuo.WinFormsUI.Docking
             }
             Extender.DockPaneCaptionFactory = new CaptionFactory();
             Extender.DockPaneStripFactory = new StripFactory();
+            Extender.AutoHideStripFactory = new AutoHideStripFactory();
+        }
+
+        private class AutoHideStripFactory : DockPanelExtender.IAutoHideStripFactory
+        {
+            public AutoHideStripBase CreateAutoHideStrip(DockPanel panel) => new AutoHideStrip(panel);
+        }
+
+        /// <summary>
+        /// No auto-hide tabs: the strip keeps no size, so it never covers the docked windows
+        /// (Mono ignores the region that would make it transparent).
+        /// </summary>
+        private class AutoHideStrip : AutoHideStripBase
+        {
+            public AutoHideStrip(DockPanel panel) : base(panel) { }
+
+            protected override int MeasureHeight() => 0;
+
+            protected override IDockContent HitTest(Point point) => null;
+
+            protected override Rectangle GetTabBounds(Tab tab) => Rectangle.Empty;
+
+            protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified) =>
+                base.SetBoundsCore(0, 0, 0, 0, specified);
         }
 
         private class CaptionFactory : DockPanelExtender.IDockPaneCaptionFactory
