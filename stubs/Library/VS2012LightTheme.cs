@@ -64,6 +64,8 @@ namespace WeifenLuo.WinFormsUI.Docking
 
             protected override int MeasureHeight() => Font.Height + 6;
 
+            protected override void OnRefreshChanges() => Invalidate();
+
             protected override void OnPaint(PaintEventArgs e)
             {
                 base.OnPaint(e);
