@@ -687,6 +687,7 @@ namespace StepDriver
             try
             {
                 CheckOpenServoFile(proj, filepath);
+                Show_FilePath(filepath);
                 ParamsConfigForm.GetInstance().Dispose();
                 ParamsConfigForm.GetInstance().Show(dockPanel1, DockState.Document);
             }
@@ -720,6 +721,7 @@ namespace StepDriver
             try
             {
                 CheckOpenServoFile(proj, filepath);
+                Show_FilePath(filepath);
                 ParamsConfigForm.GetInstance().Dispose();
                 // Curves from a previously opened file are closed. They are reopened only if this
                 // file holds samples.

@@ -81,6 +81,8 @@ namespace WeifenLuo.WinFormsUI.Docking
 
             protected override int MeasureHeight() => Font.Height + 8;
 
+            protected override void OnRefreshChanges() => Invalidate();
+
             protected override void EnsureTabVisible(IDockContent content) { }
 
             private Rectangle TabBounds(int index)

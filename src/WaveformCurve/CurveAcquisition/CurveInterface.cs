@@ -72,7 +72,7 @@ namespace StepDriver.WaveformCurve.CurveAcquisition
                     var color = new Button { Width = 24, Height = 22 };
                     var show = new CheckBox { Checked = true, Width = 20 };
                     var axis = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 62 };
-                    channel.SelectedIndexChanged += (s, e) => ChannelChanged(index);
+                    channel.SelectionChangeCommitted += (s, e) => ChannelChanged(index);
                     channel.Leave += (s, e) => ChannelChanged(index);
                     color.Click += (s, e) => ChooseColor(color, index / 4);
                     show.CheckedChanged += (s, e) => Redraw(index / 4);
@@ -120,16 +120,20 @@ namespace StepDriver.WaveformCurve.CurveAcquisition
             Controls.Add(tabs);
             Controls.Add(panel);
 
-            _combMode.SelectedIndexChanged += (s, e) => { if (!_filling) SampleConfig.SamplingMode(_combMode); };
-            _combFre.SelectedIndexChanged += (s, e) => { if (!_filling) SampleConfig.SamplingFrequency(_combFre.Text); };
+            _combMode.SelectionChangeCommitted += (s, e) => { if (!_filling) SampleConfig.SamplingMode(_combMode); };
+            _combFre.SelectionChangeCommitted += (s, e) => { if (!_filling) SampleConfig.SamplingFrequency(_combFre.SelectedItem.ToString()); };
             _combFre.Leave += (s, e) => FrequencyTyped();
             _txtNumber.Leave += (s, e) => NumberChanged();
             _nudRatio.ValueChanged += (s, e) => { if (!_filling) SampleConfig.SamplingRatio((int)_nudRatio.Value); };
-            _combTrigger.SelectedIndexChanged += (s, e) => { if (!_filling) SampleConfig.SetChannel(_combTrigger); };
+            _combTrigger.SelectionChangeCommitted += (s, e) =>
+            {
+                _combTrigger.Text = _combTrigger.SelectedItem.ToString();
+                SampleConfig.SetChannel(_combTrigger);
+            };
             _combTrigger.Leave += (s, e) => { if (!_filling && !SampleConfig.FindNameInCombox(_combTrigger)) SampleConfig.SetChannel(_combTrigger); };
             _txtThreshold.Leave += (s, e) => { if (!_filling && _txtThreshold.Text != SampleConfig.SaveConfig.TriggerThreshold) SampleConfig.TriggerThreshold(_txtThreshold.Text); };
-            _combCondition.SelectedIndexChanged += (s, e) => { if (!_filling) SampleConfig.TriggeringConditions(Convert.ToInt32(((ItemStruct)_combCondition.SelectedItem).Value)); };
-            _combSaved.SelectedIndexChanged += (s, e) => { if (!_filling) LoadSaved(); };
+            _combCondition.SelectionChangeCommitted += (s, e) => { if (!_filling) SampleConfig.TriggeringConditions(Convert.ToInt32(((ItemStruct)_combCondition.SelectedItem).Value)); };
+            _combSaved.SelectionChangeCommitted += (s, e) => { if (!_filling) LoadSaved(); };
             btnSave.Click += (s, e) => SaveSetup();
             _btnSample.Click += (s, e) => Sample();
 
@@ -146,6 +150,7 @@ namespace StepDriver.WaveformCurve.CurveAcquisition
             pane.YAxis.Title.IsVisible = false;
             pane.YAxisList.Add(pane.YAxis.Clone());
             pane.Y2AxisList.Add(pane.Y2Axis.Clone());
+            pane.YAxisList[1].IsVisible = false;
             pane.Legend.FontSpec.Size = 10;
         }
 
@@ -210,6 +215,7 @@ namespace StepDriver.WaveformCurve.CurveAcquisition
         private void ChannelChanged(int index)
         {
             if (_filling || !Project.SerialPortState) return;
+            if (_channels[index].SelectedIndex != -1) _channels[index].Text = _channels[index].SelectedItem.ToString();
             if (!SampleConfig.FindNameInCombox(_channels[index]) && !IsHex(_channels[index].Text)) return;
             SampleConfig.SetChannel(_channels[index], index);
         }
@@ -252,10 +258,7 @@ namespace StepDriver.WaveformCurve.CurveAcquisition
             var config = SampleConfig.SaveConfig;
             config.Name = name;
             config.ChannelColor = _colors.ConvertAll(b => ColorTranslator.ToHtml(b.BackColor));
-            _filling = true;
             SampleConfig.IsSameName(_combSaved, new ItemStruct { Name = name });
-            _combSaved.SelectedIndex = _combSaved.Items.IndexOf(new ItemStruct { Name = name });
-            _filling = false;
             SampleConfig.SaveToFile(SavePath);
         }
 
