@@ -45,7 +45,11 @@ namespace StepDriver.StepPara
 
             DriverSerial.ReadFormFile(ref _serials);
             _serials.ForEach(s => _combSeries.Items.Add(s.Name));
-            _combSeries.SelectedIndexChanged += (s, e) => Utility.InitCombox(_combVer, GetVersions(_combSeries.Text));
+            _combSeries.SelectedIndexChanged += (s, e) =>
+            {
+                Utility.InitCombox(_combVer, GetVersions(_combSeries.Text));
+                if (_combVer.Items.Count > 0) _combVer.SelectedIndex = 0;
+            };
             if (_combSeries.Items.Count > 0) _combSeries.SelectedIndex = 0;
             btnOK.Click += BtnOK_Click;
         }

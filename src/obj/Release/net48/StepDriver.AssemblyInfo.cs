@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("StepDriver")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Release")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+dcc96e08d122871646d173aa07c008b7e708a70e")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+f6417c4a8afc0f180d4cc8ac5241592f4877643c")]
 [assembly: System.Reflection.AssemblyProductAttribute("StepDriver")]
 [assembly: System.Reflection.AssemblyTitleAttribute("StepDriver")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]
