@@ -220,7 +220,6 @@ namespace StepDriver
                 {
                     comNames.Add(item);
                 }
-                throw;
             }
             Debug.Assert(comNames.Count > 0);
             // Sorting by port number puts COM10 after COM9 rather than after COM1.

@@ -43,6 +43,8 @@ def load(path):
         bank[addr] = value
         if len(parts) > 2 and parts[2] == 'move':
             moving[addr] = value
+        else:
+            moving.pop(addr, None)
 
 
 def read(addr):

@@ -15,5 +15,14 @@ namespace StepDriver.Tests
             frame[5] = 0x02;
             Assert.Equal(ErrCode.CrcError, Modbus.CheckData(frame, 0x03));
         }
+
+        [Fact]
+        public void ExceptionReplyIsReportedByItsCode()
+        {
+            var reply = new byte[] { 0x01, 0x83, 0x02, 0, 0 };
+            DataAlgorithm.CalcCrc(reply, 3, out reply[3], out reply[4]);
+            Assert.Equal(ErrCode.IllegalAddress, Modbus.CheckData(reply, 0x03));
+            Assert.Equal(ErrCode.TimeOut, Modbus.CheckData(new byte[] { 0x01 }, 0x03));
+        }
     }
 }
