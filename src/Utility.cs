@@ -518,7 +518,13 @@ namespace StepDriver
 
         public static void SyncInvoke(Form form, Action act)
         {
-            // Blocks until act has run on the form's thread.
+            // Blocks until act has run on the form's thread. On that thread itself it runs at once:
+            // Mono's EndInvoke there would wait for a callback that only the blocked loop can run.
+            if (!form.InvokeRequired)
+            {
+                act.Invoke();
+                return;
+            }
             var res = form.BeginInvoke(new EventHandler((a, b) => { act.Invoke(); }));
             form.EndInvoke(res);
         }
