@@ -108,8 +108,8 @@ namespace StepDriver
         private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             // The parameter zip is disposed only when closing is confirmed. Cancelling keeps it
-            // open.
-            if (Utility.ShowAskMsg(Lang.Tr("确定关闭软件？")) != DialogResult.OK)
+            // open. A language restart was confirmed already and is not asked again.
+            if (!_isLangReStart && Utility.ShowAskMsg(Lang.Tr("确定关闭软件？")) != DialogResult.OK)
             {
                 e.Cancel = true;
             }
@@ -264,12 +264,12 @@ namespace StepDriver
             if (Lang.Nation == "zh-CHS")
             {
                 if (!File.Exists(Utility.Path_HelpFile)) return;
-                Process.Start(Utility.Path_HelpFile);
+                Utility.OpenDocument(Utility.Path_HelpFile);
             }
             else
             {
                 if (!File.Exists(Utility.Path_HelpFile_en)) return;
-                Process.Start(Utility.Path_HelpFile_en);
+                Utility.OpenDocument(Utility.Path_HelpFile_en);
             }
         }
 

@@ -529,6 +529,17 @@ namespace StepDriver
             form.EndInvoke(res);
         }
         /// <summary>
+        /// 用默认程序打开文档。Mono 的 Process.Start 不为文档启动默认程序，在 Unix 上交给 xdg-open。
+        /// </summary>
+        public static void OpenDocument(string path)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                Process.Start("xdg-open", $"\"{path.Replace('\\', '/')}\"");
+            else
+                Process.Start(path);
+        }
+
+        /// <summary>
         /// Судите, существует ли программа
         /// </summary>
         /// <param name="exePath"></param>

@@ -21,4 +21,6 @@ ln -sf "$run/COM5" "$out/COM5"
 echo "drive stand-in log: $run/drive.log"
 cd "$out"
 export MONO_IOMAP=all LD_PRELOAD="$run/ptyfix.so"
-if [ -n "$DISPLAY" ]; then mono StepDriver.exe "$@"; else xvfb-run -a mono StepDriver.exe "$@"; fi
+# A language change restarts the program from itself: wait for that instance too.
+run_program='mono StepDriver.exe "$@"; while pgrep -f "$PWD/StepDriver.exe" >/dev/null; do sleep 1; done'
+if [ -n "$DISPLAY" ]; then bash -c "$run_program" _ "$@"; else xvfb-run -a bash -c "$run_program" _ "$@"; fi
