@@ -19,7 +19,7 @@ namespace StepDriver.ParamsConfig
         private static readonly string[] CommParams = { "P7-00", "P7-01.0～1", "P7-01.2", "P7-01.3" };
 
         private readonly ToolStripComboBox _combGroup = new ToolStripComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
-        private readonly ToolStripTextBox _txtFind = new ToolStripTextBox();
+        private readonly ToolStripComboBox _txtFind = new ToolStripComboBox();
         private readonly DataGridView _grid = new DataGridView
         {
             Dock = DockStyle.Fill,
