@@ -40,6 +40,17 @@ namespace StepDriver.Tests
         }
 
         [Fact]
+        public void ParameterFileSavedAsPlainXmlOpensThroughReadZip()
+        {
+            var path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".dpv");
+            XmlFile.Write(new ParameterSave { Model = new DriveModel { DriverType = "DP3C" }, DriverVals = new List<DriverVal> { new DriverVal("P0-00", 1) } }, path);
+            object read = new ParameterSave();
+            Assert.True(XmlFile.ReadZip(ref read, path));
+            Assert.Equal("DP3C", ((ParameterSave)read).Model.DriverType);
+            Assert.Equal(1, ((ParameterSave)read).DriverVals[0].Value);
+        }
+
+        [Fact]
         public void IniWriteReplacesTheKeyAndKeepsTheOtherSections()
         {
             var path = Path.GetTempFileName();
