@@ -130,7 +130,7 @@ namespace StepDriver.WaveformCurve.CurveAcquisition
                 _combTrigger.Text = _combTrigger.SelectedItem.ToString();
                 SampleConfig.SetChannel(_combTrigger);
             };
-            _combTrigger.Leave += (s, e) => { if (!_filling && !SampleConfig.FindNameInCombox(_combTrigger)) SampleConfig.SetChannel(_combTrigger); };
+            _combTrigger.Leave += (s, e) => { if (!_filling && !SampleConfig.FindNameInCombox(_combTrigger) && IsHex(_combTrigger.Text)) SampleConfig.SetChannel(_combTrigger); };
             _txtThreshold.Leave += (s, e) => { if (!_filling && _txtThreshold.Text != SampleConfig.SaveConfig.TriggerThreshold) SampleConfig.TriggerThreshold(_txtThreshold.Text); };
             _combCondition.SelectionChangeCommitted += (s, e) => { if (!_filling) SampleConfig.TriggeringConditions(Convert.ToInt32(((ItemStruct)_combCondition.SelectedItem).Value)); };
             _combSaved.SelectionChangeCommitted += (s, e) => { if (!_filling) LoadSaved(); };
