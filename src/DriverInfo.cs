@@ -71,7 +71,7 @@ namespace StepDriver
             if (ec != ErrCode.Success) return ec;
             for (int i = 0; i < 16; i++)
             {
-                if ((alarm[0] >> i & 1) == 1) alarmNo.Add(i);
+                if (Utility.BitsRead((short)alarm[0], i, 1)) alarmNo.Add(i);
             }
 
             EtherCatErrCode = 0;
@@ -105,8 +105,7 @@ namespace StepDriver
             var bytes = new byte[4];
             BitConverter.GetBytes(low).CopyTo(bytes, 0);
             BitConverter.GetBytes(high).CopyTo(bytes, 2);
-            SampleConfig.ByteConvert(out object value, bytes, SampleConfig.GetDataTypeByChannelType(channel));
-            return SampleConfig.ConvertSampleData(Convert.ToSingle(value), channel, false).ToString();
+            return ((float)SampleConfig.ChannelValue(bytes, channel)).ToString();
         }
     }
 }

@@ -857,6 +857,15 @@ namespace StepDriver.WaveformCurve
             return val;
         }
 
+        /// <summary>
+        /// 通道的一个值：按通道类型解释字节，再换算成显示单位
+        /// </summary>
+        internal static double ChannelValue(byte[] bs, ushort channelVal)
+        {
+            ByteConvert(out object raw, bs, GetDataTypeByChannelType(channelVal));
+            return ConvertSampleData(Convert.ToSingle(raw), channelVal, false);
+        }
+
         internal static void TaiggerByteConvert(out object o, byte[] bs, SampleDataType type)
         {
             // The raw bytes are always read as a single-precision float first, whatever the type.

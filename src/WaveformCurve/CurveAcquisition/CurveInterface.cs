@@ -282,8 +282,7 @@ namespace StepDriver.WaveformCurve.CurveAcquisition
         /// </summary>
         internal static List<List<double>> SplitSamples(byte[] bytes, List<short> channels)
         {
-            var types = channels.ConvertAll(c => SampleConfig.GetDataTypeByChannelType((ushort)c));
-            var lengths = types.ConvertAll(SampleConfig.GetLengthByDataType);
+            var lengths = channels.ConvertAll(c => SampleConfig.GetLengthByDataType(SampleConfig.GetDataTypeByChannelType((ushort)c)));
             var result = channels.ConvertAll(c => new List<double>());
             int record = lengths.Sum();
             for (int offset = 0; record > 0 && offset + record <= bytes.Length; offset += record)
@@ -294,8 +293,7 @@ namespace StepDriver.WaveformCurve.CurveAcquisition
                     var value = new byte[lengths[i]];
                     Array.Copy(bytes, pos, value, 0, lengths[i]);
                     pos += lengths[i];
-                    SampleConfig.ByteConvert(out object raw, value, types[i]);
-                    result[i].Add(SampleConfig.ConvertSampleData(Convert.ToSingle(raw), (ushort)channels[i], false));
+                    result[i].Add(SampleConfig.ChannelValue(value, (ushort)channels[i]));
                 }
             }
             return result;

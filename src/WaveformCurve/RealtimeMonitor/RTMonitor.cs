@@ -154,9 +154,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
             value = 0;
             var ec = Modbus.ReadHoldingRegisters((ushort)channel, 2, out ushort[] data);
             if (ec != ErrCode.Success) return ec;
-            var bytes = Utility.ShortArrayToByteArray(data);
-            SampleConfig.ByteConvert(out object raw, bytes, SampleConfig.GetDataTypeByChannelType((ushort)channel));
-            value = SampleConfig.ConvertSampleData(Convert.ToSingle(raw), (ushort)channel, false);
+            value = SampleConfig.ChannelValue(Utility.ShortArrayToByteArray(data), (ushort)channel);
             return ec;
         }
 
