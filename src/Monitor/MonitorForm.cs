@@ -179,7 +179,7 @@ namespace StepDriver.Monitor
                     // A 64-bit parameter spans four consecutive read values, lowest word first.
                     // Bit 15 of the fourth word carries the sign and is applied separately on the
                     // next line.
-                    long combined = (((driverVals[j + 3].Value << 0x11) >> 1) | (ushort)driverVals[j + 2].Value) | ((ushort)driverVals[j + 1].Value << 0x10) | (ushort)driverVals[j].Value;
+                    long combined = ((long)(driverVals[j + 3].Value & 0x7FFF) << 0x30) | ((long)(ushort)driverVals[j + 2].Value << 0x20) | ((long)(ushort)driverVals[j + 1].Value << 0x10) | (ushort)driverVals[j].Value;
                     // The sign is stored as a flag beside the magnitude, not as two's complement,
                     // so a set bit 15 negates the assembled value.
                     combined = Utility.BitsRead((short)driverVals[j + 3].Value, 15, 1) ? -combined : combined;

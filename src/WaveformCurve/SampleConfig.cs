@@ -556,18 +556,19 @@ namespace StepDriver.WaveformCurve
             }
         }
 
-        public static void IsSameName(ComboBox a, ItemStruct item)
+        public static bool IsSameName(ComboBox a, ItemStruct item)
         {
             if (a.Items.Contains(item))
             {
                 var result = Utility.ShowAskMsg(item.Name + Lang.Tr("已存在，重命名。是否覆盖保存？"));
-                if (result != DialogResult.OK) return;
+                if (result != DialogResult.OK) return false;
                 // On overwrite, the existing entry is moved to the top. If the user declines, the
                 // list is left unchanged.
                 a.Items.RemoveAt(a.Items.IndexOf(item));
                 a.Items.Insert(0, item);
             }
             else a.Items.Insert(0, item);
+            return true;
         }
 
         public static void RefreshSaveCongif(List<ComboBox> channel)

@@ -138,7 +138,9 @@ namespace StepDriver.WaveformCurve.CurveAcquisition
             _btnSample.Click += (s, e) => Sample();
 
             NotifyManager.ReadWriteRefresh.OnEvent += ReadWriteRefresh;
+            NotifyManager.ChangeControlState.ChangeRTControlsState += ChangeRTControlsState;
             FormClosed += (s, e) => NotifyManager.ReadWriteRefresh.OnEvent -= ReadWriteRefresh;
+            FormClosed += (s, e) => NotifyManager.ChangeControlState.ChangeRTControlsState -= ChangeRTControlsState;
             Load += CurveInterface_Load;
         }
 
@@ -171,10 +173,21 @@ namespace StepDriver.WaveformCurve.CurveAcquisition
             {
                 ShowDriveConfig();
             }
-            else if (Project.DriverData.SampData != null && Project.DriverData.SampData.SampData.Count != 0)
+            if (Project.DriverData.SampData != null && Project.DriverData.SampData.SampData.Count != 0)
             {
                 ShowSampData(Project.DriverData.SampData);
             }
+        }
+
+        /// <summary>
+        /// 连接、断开时（MainForm 的通知）设置随之可用或不可用，连接后显示驱动器的设置
+        /// </summary>
+        private void ChangeRTControlsState(object sender, EventArgs e)
+        {
+            if (IsDisposed || !IsHandleCreated) return;
+            bool online = (e as ControlEnableState)?.EnableState == true;
+            _settings.ForEach(c => c.Enabled = online);
+            if (online) ShowDriveConfig();
         }
 
         private void ReadWriteRefresh(object sender, EventArgs e)
@@ -225,7 +238,7 @@ namespace StepDriver.WaveformCurve.CurveAcquisition
 
         private void FrequencyTyped()
         {
-            if (_filling || !Project.SerialPortState || _combFre.SelectedIndex != -1 || !int.TryParse(_combFre.Text, out int fre) || fre <= 0) return;
+            if (_filling || !Project.SerialPortState || _combFre.SelectedIndex != -1 || !int.TryParse(_combFre.Text, out int fre) || fre <= 0 || fre > DriverInfo.NaturalFrequency) return;
             _combFre.Text = SampleConfig.CheckFre(_combFre.Text);
             SampleConfig.SamplingFrequency(_combFre.Text);
         }
@@ -258,7 +271,7 @@ namespace StepDriver.WaveformCurve.CurveAcquisition
             var config = SampleConfig.SaveConfig;
             config.Name = name;
             config.ChannelColor = _colors.ConvertAll(b => ColorTranslator.ToHtml(b.BackColor));
-            SampleConfig.IsSameName(_combSaved, new ItemStruct { Name = name });
+            if (!SampleConfig.IsSameName(_combSaved, new ItemStruct { Name = name })) return;
             SampleConfig.SaveToFile(SavePath);
         }
 
@@ -371,7 +384,7 @@ namespace StepDriver.WaveformCurve.CurveAcquisition
         }
 
         /// <summary>
-        /// 由工程中的采样数据画出曲线（离线打开工程时）
+        /// 由工程中的采样数据画出曲线（打开工程时；在线时通道和采样设置仍显示驱动器的）
         /// </summary>
         private void ShowSampData(SampConfigAndData data)
         {
@@ -379,19 +392,33 @@ namespace StepDriver.WaveformCurve.CurveAcquisition
             var names = SampleConfig.ChannelConfig_Name(data.ChannelConfig, null);
             for (int page = 0; page < data.ChannelConfig.Count && page < 4; page++)
             {
+                var rows = CurveRows(page, data.ChannelConfig[page].Count);
                 for (int row = 0; row < data.ChannelConfig[page].Count && row < 4; row++)
                 {
-                    int i = page * 4 + row;
-                    _channels[i].Text = names[page][row];
+                    int i = rows[row];
+                    if (!Project.SerialPortState) _channels[i].Text = names[page][row];
                     _colors[i].BackColor = ColorTranslator.FromHtml(data.ChannelColor[page][row]);
                     _shows[i].Checked = data.ChannelState[page][row];
                     _axes[i].SelectedIndex = data.DisplayAxis[page][row];
                 }
             }
-            _combFre.Text = data.SampFreq;
-            _txtNumber.Text = data.SampTimes;
+            if (!Project.SerialPortState)
+            {
+                _combFre.Text = data.SampFreq;
+                _txtNumber.Text = data.SampTimes;
+            }
             _filling = false;
             for (int page = 0; page < 4; page++) Redraw(page);
+        }
+
+        /// <summary>
+        /// 一页的曲线依次所在的行：设了通道的行（与 JudgeSave 相同的判断），比曲线少时（工程与驱动器的通道不同）依次各行
+        /// </summary>
+        private List<int> CurveRows(int page, int curves)
+        {
+            var rows = Enumerable.Range(page * 4, 4).Where(i => SampleConfig.FindNameInCombox(_channels[i])
+                ? Utility.GetCombBoxItemValue(_channels[i], _channels[i].Text) != 0 : _channels[i].Text != "0").ToList();
+            return rows.Count < curves ? Enumerable.Range(page * 4, 4).ToList() : rows;
         }
 
         /// <summary>
@@ -408,9 +435,10 @@ namespace StepDriver.WaveformCurve.CurveAcquisition
             pane.CurveList.Clear();
             var axes = new List<int>();
             var names = SampleConfig.ChannelConfig_Name(data.ChannelConfig, null)[page];
+            var rows = CurveRows(page, data.ChannelConfig[page].Count);
             for (int row = 0; row < data.ChannelConfig[page].Count && first + row < data.SampData.Count; row++)
             {
-                int i = page * 4 + row;
+                int i = rows[row];
                 var values = data.SampData[first + row];
                 var points = new PointPairList();
                 for (int n = 0; n < values.Count; n++) points.Add(freq > 0 ? n * 1000.0 / freq : n, values[n]);
@@ -420,8 +448,8 @@ namespace StepDriver.WaveformCurve.CurveAcquisition
             }
             SampleConfig.SetCurveYxisAttr(pane, axes);
             SampleConfig.SetPanelYxisState(pane);
-            _graphs[page].AxisChange();
             SampleConfig.AdjustYxisScaleRange(pane, true);
+            _graphs[page].AxisChange();
             _graphs[page].Refresh();
             HasChart[page] = true;
         }
