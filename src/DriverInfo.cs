@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using StepDriver.Definition;
 using StepDriver.ModbusComm;
@@ -102,9 +101,7 @@ namespace StepDriver
         /// </summary>
         internal static string GetTriggerThreshold(ushort channel, short low, short high)
         {
-            var bytes = new byte[4];
-            BitConverter.GetBytes(low).CopyTo(bytes, 0);
-            BitConverter.GetBytes(high).CopyTo(bytes, 2);
+            var bytes = Utility.ShortArrayToByteArray(new[] { (ushort)low, (ushort)high });
             return ((float)SampleConfig.ChannelValue(bytes, channel)).ToString();
         }
     }

@@ -183,16 +183,21 @@ namespace StepDriver.WaveformCurve
             JudgeSave_DisplayAxis(displayAxis[index], a, d);
         }
 
-        private static void JudgeSave_Color(ICollection<string> Value, ComboBox a, Button b)
+        /// <summary>
+        /// An empty channel (an item of value 0, or typed text "0") is not sampled. This keeps
+        /// the color, display and axis lists aligned with the entries written by
+        /// JudgeSave_Channel.
+        /// </summary>
+        internal static bool IsChannelSet(ComboBox a)
         {
             var flag = FindNameInCombox(a);
-            // An empty channel (an item of value 0, or typed text "0") adds nothing. This keeps
-            // the color, display and axis lists aligned with the entries written by
-            // JudgeSave_Channel.
-            var v =
-                (flag || a.Text != "0") &&
-                !(flag && Utility.GetCombBoxItemValue(a, a.Text) == 0);
-            if (v)
+            return (flag || a.Text != "0") &&
+                   !(flag && Utility.GetCombBoxItemValue(a, a.Text) == 0);
+        }
+
+        private static void JudgeSave_Color(ICollection<string> Value, ComboBox a, Button b)
+        {
+            if (IsChannelSet(a))
                 Value.Add(ColorTranslator.ToHtml(b.BackColor));
         }
 
@@ -212,20 +217,12 @@ namespace StepDriver.WaveformCurve
 
         private static void JudgeSave_Display(ICollection<bool> Value, ComboBox a, CheckBox c)
         {
-            var flag = FindNameInCombox(a);
-            var v =
-                (flag || a.Text != "0") &&
-                !(flag && Utility.GetCombBoxItemValue(a, a.Text) == 0);
-            if (v) Value.Add(c.Checked);
+            if (IsChannelSet(a)) Value.Add(c.Checked);
         }
 
         private static void JudgeSave_DisplayAxis(ICollection<int> Value, ComboBox a, ComboBox c)
         {
-            var flag = FindNameInCombox(a);
-            var v =
-                (flag || a.Text != "0") &&
-                !(flag && Utility.GetCombBoxItemValue(a, a.Text) == 0);
-            if (v) Value.Add(Utility.GetCombBoxItemValue(c, c.Text));
+            if (IsChannelSet(a)) Value.Add(Utility.GetCombBoxItemValue(c, c.Text));
         }
 
         public static List<List<string>> ChannelConfig_Name(List<List<int>> val,

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using StepDriver.Definition;
+using StepDriver.WaveformCurve.RealtimeMonitor;
 using WeifenLuo.WinFormsUI.Docking;
 using ZedGraph;
 
@@ -268,10 +269,10 @@ namespace StepDriver.WaveformCurve.CurveAcquisition
                 Utility.ShowInfoMsg(Lang.Tr("设定值不能为空，请重新设置！"));
                 return;
             }
+            if (!SampleConfig.IsSameName(_combSaved, new ItemStruct { Name = name })) return;
             var config = SampleConfig.SaveConfig;
             config.Name = name;
             config.ChannelColor = _colors.ConvertAll(b => ColorTranslator.ToHtml(b.BackColor));
-            if (!SampleConfig.IsSameName(_combSaved, new ItemStruct { Name = name })) return;
             SampleConfig.SaveToFile(SavePath);
         }
 
@@ -412,12 +413,11 @@ namespace StepDriver.WaveformCurve.CurveAcquisition
         }
 
         /// <summary>
-        /// 一页的曲线依次所在的行：设了通道的行（与 JudgeSave 相同的判断），比曲线少时（工程与驱动器的通道不同）依次各行
+        /// 一页的曲线依次所在的行：设了通道的行（IsChannelSet，JudgeSave 也按它保存），比曲线少时（工程与驱动器的通道不同）依次各行
         /// </summary>
         private List<int> CurveRows(int page, int curves)
         {
-            var rows = Enumerable.Range(page * 4, 4).Where(i => SampleConfig.FindNameInCombox(_channels[i])
-                ? Utility.GetCombBoxItemValue(_channels[i], _channels[i].Text) != 0 : _channels[i].Text != "0").ToList();
+            var rows = Enumerable.Range(page * 4, 4).Where(i => SampleConfig.IsChannelSet(_channels[i])).ToList();
             return rows.Count < curves ? Enumerable.Range(page * 4, 4).ToList() : rows;
         }
 
@@ -448,9 +448,7 @@ namespace StepDriver.WaveformCurve.CurveAcquisition
             }
             SampleConfig.SetCurveYxisAttr(pane, axes);
             SampleConfig.SetPanelYxisState(pane);
-            SampleConfig.AdjustYxisScaleRange(pane, true);
-            _graphs[page].AxisChange();
-            _graphs[page].Refresh();
+            RTMonitor.ZedGraphResetScale(_graphs[page], null);
             HasChart[page] = true;
         }
     }

@@ -237,8 +237,10 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
 
         internal static void ZedGraphResetScale(ZedGraphControl graph, object state)
         {
-            graph.AxisChange();
+            // The range is set first: setting a scale's Max turns its auto mode off, and AxisChange
+            // then works out the ticks for the new range.
             SampleConfig.AdjustYxisScaleRange(graph.GraphPane, true);
+            graph.AxisChange();
             graph.Refresh();
         }
 
