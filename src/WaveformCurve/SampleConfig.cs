@@ -393,8 +393,8 @@ namespace StepDriver.WaveformCurve
             try
             {
                 // Each sampled channel uses four bytes, so the 16384-byte buffer is divided by
-                // channels*4. With 2 channels the limit is 16384/8, which is 2048. When the drive
-                // reports 0 channels, the requested count is only capped at 4096.
+                // channels*4, and the requested count is capped there. With 2 channels the limit
+                // is 16384/8, which is 2048. When the drive reports 0 channels, the cap is 4096.
                 var cNum = GetSampleChannel() * 4;
                 if (cNum == 0)
                 {
@@ -404,7 +404,7 @@ namespace StepDriver.WaveformCurve
                 }
                 else
                 {
-                    mcode = (MaxBuf / cNum).ToString();
+                    mcode = Math.Min(Convert.ToInt32(num), MaxBuf / cNum).ToString();
                 }
             }
             catch

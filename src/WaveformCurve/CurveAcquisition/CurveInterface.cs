@@ -208,9 +208,17 @@ namespace StepDriver.WaveformCurve.CurveAcquisition
             config.ChannelConfig = Enumerable.Range(0, 16).Select(i =>
                 (short)(Project.Driver.DriverValueList.Find(v => v.SerialNum == $"P8-{i:D2}")?.Value ?? 0)).ToList();
             SampleConfig.RefreshSaveCongif(_channels);
+            ShowConfig(config);
+        }
+
+        /// <summary>
+        /// 通道框和采样、触发设置显示一个设置（驱动器的，或离线时工程的）
+        /// </summary>
+        private void ShowConfig(Config config)
+        {
             SampleConfig.ResetChannel(_channels, config.ChannelConfig);
             _filling = true;
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < config.SamplingChannal.Count && i < 16; i++)
             {
                 if (_channels[i].Focused) continue;
                 _channels[i].Text = config.SamplingChannal[i];
@@ -246,9 +254,8 @@ namespace StepDriver.WaveformCurve.CurveAcquisition
 
         private void NumberChanged()
         {
-            if (_filling || !Project.SerialPortState || !int.TryParse(_txtNumber.Text, out int number)) return;
-            var max = int.Parse(SampleConfig.MaxTimesByChannel(_txtNumber.Text));
-            SampleConfig.SamplingNumber(Math.Min(number, max));
+            if (_filling || !Project.SerialPortState || !int.TryParse(_txtNumber.Text, out _)) return;
+            SampleConfig.SamplingNumber(int.Parse(SampleConfig.MaxTimesByChannel(_txtNumber.Text)));
         }
 
         private void ChooseColor(Button button, int page)
@@ -389,6 +396,12 @@ namespace StepDriver.WaveformCurve.CurveAcquisition
         /// </summary>
         private void ShowSampData(SampConfigAndData data)
         {
+            if (!Project.SerialPortState && !data.CheckData())
+            {
+                var config = data.TranToConfig(new Config());
+                config.SamplingChannal = SampleConfig.ChannelConfig_Name(config.ChannelConfig.ConvertAll(c => new List<int> { c }), null).ConvertAll(n => n.FirstOrDefault());
+                ShowConfig(config);
+            }
             _filling = true;
             var names = SampleConfig.ChannelConfig_Name(data.ChannelConfig, null);
             for (int page = 0; page < data.ChannelConfig.Count && page < 4; page++)
@@ -402,11 +415,6 @@ namespace StepDriver.WaveformCurve.CurveAcquisition
                     _shows[i].Checked = data.ChannelState[page][row];
                     _axes[i].SelectedIndex = data.DisplayAxis[page][row];
                 }
-            }
-            if (!Project.SerialPortState)
-            {
-                _combFre.Text = data.SampFreq;
-                _txtNumber.Text = data.SampTimes;
             }
             _filling = false;
             for (int page = 0; page < 4; page++) Redraw(page);
