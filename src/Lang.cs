@@ -80,7 +80,7 @@ namespace StepDriver
             Add(Definition.ErrCode.IllegalFunction, "非法功能码", "Illegal Function");
             Add(Definition.ErrCode.MemoryParityError, "内存奇偶检验错误", "Memory Parity Error");
             Add(Definition.ErrCode.SlaveDeviceBusy, "从站设备繁忙", "Slave Device Busy");
-            Add(Definition.ErrCode.SlaveDeviceFailure, "", "");
+            Add(Definition.ErrCode.SlaveDeviceFailure, "从站设备故障", "Slave Device Failure");
             Add(Definition.ErrCode.Success, "成功", "Success");
             Add(Definition.ErrCode.TimeOut, "通讯超时", "Time out");
             Add(Definition.ErrCode.UnConnect, "通讯未建立", "Communication is not established");

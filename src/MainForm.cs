@@ -179,8 +179,8 @@ namespace StepDriver
             Project.IsOpenFile = true;
 
             Cursor = Cursors.WaitCursor;
-            // Only lowercase ".dpv" and ".dpro" are handled. Any other extension opens nothing.
-            switch (ext)
+            // ".dpv" and ".dpro" are handled in any letter case. Any other extension opens nothing.
+            switch (ext.ToLowerInvariant())
             {
                 case ".dpv":  //兼容
                     OpenFileDpv(filePath);
@@ -207,7 +207,7 @@ namespace StepDriver
             }
 
             saveFileDialog1.Filter = "DPRO|*.dpro";
-            string time = DateTime.Now.ToString("yyyyMMddhhmmss");
+            string time = DateTime.Now.ToString("yyyyMMddHHmmss");
             saveFileDialog1.FileName = $"{DriverInfo.Model.DriverType}_{DriverInfo.Model.SoftVer}_{time}";
             if (saveFileDialog1.ShowDialog() != DialogResult.OK) return;
 
@@ -733,15 +733,15 @@ namespace StepDriver
                     CurveInterface.Instance.Show(dockPanel1, DockState.Document);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Utility.ShowErrMsg(ex.Message);
+
                 //不连接串口读取本地参数时失败进行的初始化状态，在其它正常情况下读取本地参数串口也不连接会出现程序异常
                 if (_openTimes == 1 && _conTimes < 1)
                 {
                     Project.Driver = new DriverProject();
                 }
-
-                throw;
             }
         }
 
@@ -817,14 +817,14 @@ namespace StepDriver
 				{
 					if (_rkSub == null) return;
 
-					RegistryKey _rkInner = _rkSub.OpenSubKey("Shell");
-					if (_rkInner == null) return;
-					_rkInner = _rkInner.OpenSubKey("Open");
-					if (_rkInner == null) return;
-					_rkInner = _rkInner.OpenSubKey("Command", true);
-					// The default value of the Command key becomes the executable path followed by
-					// " %1".
-					if (_rkInner != null) _rkInner.SetValue("", Application.ExecutablePath + " %1");
+					using (RegistryKey _rkShell = _rkSub.OpenSubKey("Shell"))
+					using (RegistryKey _rkOpen = _rkShell?.OpenSubKey("Open"))
+					using (RegistryKey _rkInner = _rkOpen?.OpenSubKey("Command", true))
+					{
+						// The default value of the Command key becomes the quoted executable path
+						// followed by the quoted "%1", so paths with spaces stay whole.
+						if (_rkInner != null) _rkInner.SetValue("", $"\"{Application.ExecutablePath}\" \"%1\"");
+					}
 				}
 			}
 			catch (SecurityException)

@@ -197,21 +197,23 @@ namespace StepDriver
                 // Matches device names that carry a port in parentheses, such as a name ending in
                 // (COM3).
                 ObjectQuery wmiQuery = new ObjectQuery("select * from Win32_PnPEntity where name like '%(COM%)'");
-                ManagementObjectSearcher searcher = new ManagementObjectSearcher(wmiQuery) { Options = { Timeout = new TimeSpan(0, 0, 5) } };
-                ManagementObjectCollection collection = searcher.Get();
-                foreach (var item in collection)
+                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(wmiQuery) { Options = { Timeout = new TimeSpan(0, 0, 5) } })
+                using (ManagementObjectCollection collection = searcher.Get())
                 {
-                    ManagementObject obj = (ManagementObject)item;
-                    string comName = obj["Name"].ToString();
-                    // USB is detected on the full device name, before it is cut down to COMn.
-                    bool isUsb = comName.ToLower().IndexOf("usb", StringComparison.Ordinal) > -1;
-                    var match = Regex.Match(comName, @"COM\d+");
-                    comName = match.Value;
-                    if (comName.Length == 0) continue;
-                    // USB ports are padded to six characters with trailing spaces, so COM3 becomes
-                    // "COM3  ". The number is still parsed from the padded name.
-                    if (isUsb) comName = $"{comName,-6}";
-                    comNames.Add(comName);
+                    foreach (var item in collection)
+                    {
+                        ManagementObject obj = (ManagementObject)item;
+                        string comName = obj["Name"].ToString();
+                        // USB is detected on the full device name, before it is cut down to COMn.
+                        bool isUsb = comName.ToLower().IndexOf("usb", StringComparison.Ordinal) > -1;
+                        var match = Regex.Match(comName, @"COM\d+");
+                        comName = match.Value;
+                        if (comName.Length == 0) continue;
+                        // USB ports are padded to six characters with trailing spaces, so COM3
+                        // becomes "COM3  ". The number is still parsed from the padded name.
+                        if (isUsb) comName = $"{comName,-6}";
+                        comNames.Add(comName);
+                    }
                 }
             }
             catch (Exception)

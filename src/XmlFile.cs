@@ -45,18 +45,18 @@ namespace StepDriver
             try
             {
                 // The named entry is read fully into memory; any failure, including a missing
-                // entry, returns false.
-                ZipFile read = new ZipFile(filePath);
-                Stream memoryStream = new MemoryStream();
-                Type t = o.GetType();
-                XmlSerializer serializer = new XmlSerializer(t);
-                read.Extract(fileName, memoryStream);
-                // Extract leaves the stream at its end, so it is rewound before deserializing.
-                memoryStream.Seek(0, SeekOrigin.Begin);
-                StreamReader sr = new StreamReader(memoryStream);
-                o = serializer.Deserialize(sr);
-                sr.Close();
-                read.Dispose();
+                // entry, returns false, and the archive and reader are closed either way.
+                using (ZipFile read = new ZipFile(filePath))
+                {
+                    Stream memoryStream = new MemoryStream();
+                    Type t = o.GetType();
+                    XmlSerializer serializer = new XmlSerializer(t);
+                    read.Extract(fileName, memoryStream);
+                    // Extract leaves the stream at its end, so it is rewound before deserializing.
+                    memoryStream.Seek(0, SeekOrigin.Begin);
+                    using (StreamReader sr = new StreamReader(memoryStream))
+                        o = serializer.Deserialize(sr);
+                }
             }
             catch (Exception ex)
             {
@@ -73,12 +73,13 @@ namespace StepDriver
             {
                 // Tries the archive entry pGroup.xml first. If the file can't be opened as a zip
                 // or lacks that entry, it is read as a plain XML file instead.
-                ZipFile read = new ZipFile(filePath);
-                Stream memoryStream = new MemoryStream();
-                read.Extract("pGroup.xml", memoryStream);
-                memoryStream.Seek(0, SeekOrigin.Begin);
-                myReader = new StreamReader(memoryStream);
-                read.Dispose();
+                using (ZipFile read = new ZipFile(filePath))
+                {
+                    Stream memoryStream = new MemoryStream();
+                    read.Extract("pGroup.xml", memoryStream);
+                    memoryStream.Seek(0, SeekOrigin.Begin);
+                    myReader = new StreamReader(memoryStream);
+                }
             }
             catch
             {
@@ -152,7 +153,9 @@ namespace StepDriver
                 Type t = o.GetType();
                 XmlSerializer serializer = new XmlSerializer(t);
                 serializer.Serialize(memoryStream, o);
-                // The XML is held in memory until Save writes the archive with this entry added.
+                // The XML is held in memory until Save writes the archive with this entry added;
+                // it is read from where the stream stands, so it is rewound first.
+                memoryStream.Seek(0, SeekOrigin.Begin);
                 writer.AddFileStream(filename, "", memoryStream);
                 writer.Save();
             }

@@ -228,6 +228,8 @@ namespace StepDriver.CommConfig
 
                                 GetModelInfo();
                                 Cursor = Cursors.Arrow;
+                                // A drive info read that failed keeps its error shown and saves nothing.
+                                if (lblErr.Text != Lang.Tr(ErrCode.SuccessConnected)) return;
                                 lblErr.Text = Lang.Tr(ErrCode.SuccessConnected);
                                 timer1.Enabled = true;
                                 // Settings are saved only when a combination answered.

@@ -318,19 +318,21 @@ namespace StepDriver.Definition
 
         internal void SaveParams()
         {
-            SaveFileDialog saveFileDialog1 = new SaveFileDialog
+            string fileName;
+            using (SaveFileDialog saveFileDialog1 = new SaveFileDialog
             {
                 Filter = "DPV|*.dpv"
-            };
-            // "hh" is a 12-hour clock, so a morning save and an evening save can produce the same
-            // default file name.
-            string timeStamp = DateTime.Now.ToString("yyyyMMddhhmmss");
+            })
+            {
+                // "HH" is a 24-hour clock, so a morning and an evening save get different names.
+                string timeStamp = DateTime.Now.ToString("yyyyMMddHHmmss");
 
-            saveFileDialog1.FileName = string.Format("{0}_{1}_{2}", Model.DriverType, Model.SoftVer, timeStamp);
+                saveFileDialog1.FileName = string.Format("{0}_{1}_{2}", Model.DriverType, Model.SoftVer, timeStamp);
 
-            if (saveFileDialog1.ShowDialog() != DialogResult.OK) return;
+                if (saveFileDialog1.ShowDialog() != DialogResult.OK) return;
 
-            string fileName = saveFileDialog1.FileName;
+                fileName = saveFileDialog1.FileName;
+            }
 
             // The interface list is stored by reference, so what gets saved is the shown values
             // including unsent edits.

@@ -104,7 +104,7 @@ namespace StepDriver.ModbusComm
 
         /// <summary>
         /// Blocks until exactly num bytes arrive; a slave that sends fewer ends in
-        /// TimeoutException, and res then holds a partial frame.
+        /// TimeoutException, and res then holds only the bytes that came (none when it is silent).
         /// </summary>
         private static ErrCode ReciveData(int num, out byte[] res)
         {
@@ -124,6 +124,7 @@ namespace StepDriver.ModbusComm
             }
             catch (TimeoutException)
             {
+                Array.Resize(ref res, tempOff);
                 return ErrCode.TimeOut;
             }
             catch
@@ -409,7 +410,13 @@ namespace StepDriver.ModbusComm
             // Each DriverVal is matched to its parameter definition by SerialNum; TarValue may
             // then insert extra entries into allParaItems.
             var paras = allParaItems.ConvertAll(a => Project.Driver.ParameterList.GetDriverParam(a.SerialNum));
-            TarValue(paras, ref allParaItems);
+            // A bit field whose register can't be read is not written, so its other bits stay.
+            var readErr = TarValue(paras, ref allParaItems);
+            if (readErr != ErrCode.Success)
+            {
+                errMag = Lang.Tr(readErr);
+                return false;
+            }
             // After TarValue, each 32-bit parameter fills two slots, low word then high word, so
             // number lines up index for index with allParaItems.
             List<ushort> number = new List<ushort>();
@@ -527,7 +534,7 @@ namespace StepDriver.ModbusComm
         /// Merges bit-field parameters into whole register values and splits 32-bit parameters into
         /// two register entries, changing param in place.
         /// </summary>
-        private static void TarValue(List<DriverParam> realparam, ref List<DriverVal> param)
+        private static ErrCode TarValue(List<DriverParam> realparam, ref List<DriverVal> param)
         {
             var val = new ushort[1];//stored value
             ushort stord = 0;//stored address
@@ -544,9 +551,9 @@ namespace StepDriver.ModbusComm
                     {
                         sameCounter = 0;
                         stord = realparam[i].ModbusAddress;
-                        // The error code is ignored; if the read fails, val becomes a new zero
-                        // array of length 1.
-                        ReadHoldingRegisters(stord, 1, out ushort[] results);
+                        // A failed read ends the merge with its error code.
+                        var errCode = ReadHoldingRegisters(stord, 1, out ushort[] results);
+                        if (errCode != ErrCode.Success) return errCode;
                         val = results;
                         val[0] = (ushort)Utility.BitWrite((short)param[j].Value, val[0], realparam[i].StartBit, realparam[i].BitLength);
                         param[j].Value = val[0];
@@ -584,13 +591,14 @@ namespace StepDriver.ModbusComm
                     j++;
                 }
             }
+            return ErrCode.Success;
         }
 
         public static int ReadPulseParas(string serialnum, int value, int data)
         {
             // Parameters without "U0" are held in decimal, high*10000 + low (12345 comes from 1
-            // and 2345); U0 parameters use (high << 16) | low.
-            return JudgeParaMergWay(serialnum) ? data + value * 10000 : data | value << 16;
+            // and 2345); U0 parameters use (high << 16) | low, with low taken as its 16 bits alone.
+            return JudgeParaMergWay(serialnum) ? data + value * 10000 : (data & 0xFFFF) | value << 16;
         }
 
         private static bool JudgeParaMergWay(string serialNum)
@@ -640,8 +648,8 @@ namespace StepDriver.ModbusComm
                         if (paras[j].SerialNum == "U0-14～U0-15")
                         {
                             // Sign and magnitude: bit 15 of the high word is the sign, and << 17
-                            // >> 1 puts the other 15 high bits at 16 and above.
-                            int ret = ((high) << 17 >> 1) | low;
+                            // >> 1 puts the other 15 high bits at 16 and above, beside the low 16 bits.
+                            int ret = ((high) << 17 >> 1) | (low & 0xFFFF);
                             ret = Utility.BitsRead((short)data[i + 1], 15, 1) ? -ret : ret;
                             driverVal.Value = ret;
                         }

@@ -13,7 +13,7 @@ namespace StepDriver.Monitor
 
     public class MonitorForm : DockContent
     {
-        private static bool _threadStart;
+        private bool _threadStart;
         private TabControl tabControl1;
         private TabPage tabPage1;
         private TabPage tabPage2;
@@ -126,7 +126,7 @@ namespace StepDriver.Monitor
         private void MonitorForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             // The loop checks this flag only at the top, so one more read can still finish after
-            // closing. The flag is static and is shared by every instance.
+            // closing. Each instance has its own flag, so a reopened form never revives the old loop.
             _threadStart = false;
             this.timer1.Stop();
         }

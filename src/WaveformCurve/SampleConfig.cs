@@ -491,13 +491,14 @@ namespace StepDriver.WaveformCurve
             driverVal.Add(new DriverVal("P8-23", Convert.ToInt32(config.SamplingRatio)));
             string errmsg;
             // The whole setup goes out in one write, and the local model is only updated when the
-            // write succeeds. A failed write changes nothing locally and shows no message.
+            // write succeeds. A failed write changes nothing locally and shows its error.
             if (Modbus.MultipleWrite(driverVal, out errmsg))
             {
                 driverVal.ForEach(Project.Driver.Update);
                 SaveConfig.ChannelConfig = config.ChannelConfig;
                 NotifyManager.ReadWriteRefresh.Notify(null, null);
             }
+            else Utility.ShowErrMsg(errmsg);
         }
 
         internal static short[] GetTriggerThreshold(ushort channel, string val)
@@ -527,8 +528,8 @@ namespace StepDriver.WaveformCurve
                 xmlsave = o as SaveParaConfig;
 
                 // The file keeps at most 20 setups. When it is full, the oldest one (the last) is
-                // dropped before the current setup is added.
-                if (xmlsave != null && xmlsave.SaveConfig.Count == 20)
+                // dropped before a setup of a new name is added.
+                if (xmlsave != null && xmlsave.SaveConfig.Count == 20 && !xmlsave.SaveConfig.Exists(c => c.Name == SaveConfig.Name))
                 {
                     xmlsave.SaveConfig.RemoveAt(xmlsave.SaveConfig.Count - 1);
                 }
@@ -826,9 +827,10 @@ namespace StepDriver.WaveformCurve
             if (SampMaxNumber == 0) return null;
             ushort[] sourceByte;
             // SampMaxNumber is a byte count; each register holds two bytes, so half as many
-            // registers are read. A count of 0 returns null instead of a stream.
+            // registers are read. A count of 0 or a failed read returns null instead of a stream.
             var ecode = Modbus.ReadHoldingRegisters(0x4000, (ushort)(SampMaxNumber / 2),
                 out sourceByte, progressNotify);
+            if (ecode != ErrCode.Success) return null;
 
             var destByte = Utility.ShortArrayToByteArray(sourceByte);
             var datas = new MemoryStream();

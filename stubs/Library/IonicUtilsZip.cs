@@ -27,10 +27,9 @@ namespace Ionic.Utils.Zip
             entry.Extract(output);
         }
 
-        /// <summary>Adds (or replaces) an entry read from the stream, from its start, when Save runs.</summary>
+        /// <summary>Adds (or replaces) an entry read from the stream, from where it stands, when Save runs.</summary>
         public void AddFileStream(string fileName, string directoryPathInArchive, Stream stream)
         {
-            stream.Seek(0, SeekOrigin.Begin);
             var name = string.IsNullOrEmpty(directoryPathInArchive) ? fileName : directoryPathInArchive.TrimEnd('/') + "/" + fileName;
             if (_zip.ContainsEntry(name)) _zip.RemoveEntry(name);
             _zip.AddEntry(name, stream);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Ports;
@@ -49,12 +50,9 @@ namespace StepDriver.Tests
         internal DriveStandIn(params string[] seedLines)
         {
             OpenLibrary();
-            var dir = Path.Combine(Path.GetTempPath(), "stepdriver-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
+            var dir = NewCable(out _socat);
             var seed = Path.Combine(dir, "seed.txt");
             File.WriteAllLines(seed, File.ReadAllLines(Path.Combine(Root, "stubs/drive/seed.txt")).Concat(seedLines));
-            _socat = Process.Start(new ProcessStartInfo("socat", $"pty,raw,echo=0,link={dir}/app pty,raw,echo=0,link={dir}/drive") { UseShellExecute = false });
-            for (int i = 0; i < 100 && !(File.Exists($"{dir}/app") && File.Exists($"{dir}/drive")); i++) Thread.Sleep(50);
             _drive = new Process
             {
                 StartInfo = new ProcessStartInfo("python3", $"{Root}/stubs/drive/drive.py {dir}/drive {seed}")
@@ -66,15 +64,72 @@ namespace StepDriver.Tests
             _drive.OutputDataReceived += (s, e) => { lock (_log) _log.AppendLine(e.Data); };
             _drive.Start();
             _drive.BeginOutputReadLine();
+            OpenPort($"{dir}/app");
+            Assert.Equal(ErrCode.Success, DriverInfo.ReadDriverInfo(out DriverInfo.Model));
+        }
+
+        /// <summary>
+        /// A serial cable in a new folder: a socat pty pair whose ends are "app" and "drive".
+        /// </summary>
+        internal static string NewCable(out Process socat)
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "stepdriver-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            socat = Process.Start(new ProcessStartInfo("socat", $"pty,raw,echo=0,link={dir}/app pty,raw,echo=0,link={dir}/drive") { UseShellExecute = false });
+            for (int i = 0; i < 100 && !(File.Exists($"{dir}/app") && File.Exists($"{dir}/drive")); i++) Thread.Sleep(50);
+            return dir;
+        }
+
+        /// <summary>
+        /// Opens the program's serial port on path, as a connect does.
+        /// </summary>
+        internal static void OpenPort(string path)
+        {
             Directory.CreateDirectory(Path.Combine(System.Windows.Forms.Application.StartupPath, "config"));
-            Project.SpConfig = new SerialPortsConfig { PortName = $"{dir}/app", BaudRate = 115200, Parity = 0, StopBits = 1, DataBits = 8 };
+            Project.SpConfig = new SerialPortsConfig { PortName = path, BaudRate = 115200, Parity = 0, StopBits = 1, DataBits = 8 };
             Project.SerialPort = new SerialPort();
             Project.SpConfig.InitSerialPort(Project.SerialPort, 500);
             Modbus.SlaveNum = 1;
             Modbus.Init(Project.SerialPort, 500, 3);
             Modbus.RefreshTimeOutAndRetries(500, 3);
             Project.SerialPortState = true;
-            Assert.Equal(ErrCode.Success, DriverInfo.ReadDriverInfo(out DriverInfo.Model));
+        }
+
+        /// <summary>
+        /// Runs act on a foreground thread, as the program's UI thread, closing each message box
+        /// that it opens; returns their captions.
+        /// </summary>
+        internal static List<string> AnswerDialogs(Action act)
+        {
+            var captions = new List<string>();
+            Exception error = null;
+            var ui = new Thread(() =>
+            {
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    foreach (var box in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Modal).ToList())
+                    {
+                        captions.Add(box.Text);
+                        box.Close();
+                    }
+                };
+                timer.Start();
+                try
+                {
+                    act();
+                }
+                catch (Exception ex)
+                {
+                    error = ex;
+                }
+                timer.Dispose();
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            ui.Join();
+            if (error != null) throw error;
+            return captions;
         }
 
         internal ushort Register(ushort address)

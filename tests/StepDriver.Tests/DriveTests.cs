@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using StepDriver.Definition;
 using StepDriver.ParamsConfig;
 using StepDriver.WaveformCurve.RealtimeMonitor;
@@ -71,6 +73,39 @@ namespace StepDriver.Tests
                 Assert.Equal(TestRunForm.StartEnable, drive.Register(TestRunForm.EnableAdd));
                 DriverInfo.GetDriverStatusInfo(out var enabled, out _, out _);
                 Assert.True(enabled);
+            }
+        }
+
+        [Fact]
+        public void RealTimeChannelLeftEmptyOrAtARateOutsideTheTableKeepsTheFrequencyLimits()
+        {
+            // Baud code 3 has no row in the real-time rate table.
+            using (new DriveStandIn("0x0701 0x0203"))
+            {
+                Real_TimeMonitor.Instance.Show();
+                Real_TimeMonitor.Instance.Close();
+                var form = Real_TimeMonitor.Instance;
+                form.Show();
+                try
+                {
+                    // A connect reaches the open monitor only, not the closed one.
+                    var connect = (Delegate)typeof(NotifyEvent).GetField("ChangeRTControlsState", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(NotifyManager.ChangeControlState);
+                    Assert.DoesNotContain(connect.GetInvocationList(), h => h.Target is Control c && c.IsDisposed);
+                    var box = (ComboBox)form.Controls.Find("channelOne", true)[0];
+                    var freq = (NumericUpDown)form.Controls.Find("nudSampleFre", true)[0];
+                    var limits = (freq.Minimum, freq.Maximum);
+                    var leave = typeof(Real_TimeMonitor).GetMethod("channel_Leave", BindingFlags.NonPublic | BindingFlags.Instance);
+                    foreach (var text in new[] { "1008", "" })
+                    {
+                        box.Text = text;
+                        leave.Invoke(form, new object[] { box, EventArgs.Empty });
+                    }
+                    Assert.Equal(limits, (freq.Minimum, freq.Maximum));
+                }
+                finally
+                {
+                    form.Close();
+                }
             }
         }
 

@@ -11,7 +11,7 @@ namespace StepDriver.Tests
         public void MonitorViewShowsTheDriveValuesWithSixtyFourBitOnesWhole()
         {
             using (new DriveStandIn("0x1001 310", "0x1002 0x2345", "0x1003 1", "0x1004 0", "0x1005 0x8000",
-                "0x1006 6577", "0x1007 0", "0x1008 1229", "0x1009 0"))
+                "0x1006 6577", "0x1007 0", "0x1008 1229", "0x1009 0", "0x100E 0x8000", "0x100F 0x8000"))
             {
                 var form = MonitorForm.GetInstance();
                 form.Show();
@@ -23,6 +23,7 @@ namespace StepDriver.Tests
                     Assert.Equal("310", Shown("U0-01"));
                     Assert.Equal("-74565", Shown("U0-02～U0-05"));
                     Assert.Equal("5278514813361", Shown("U0-06～U0-09"));
+                    Assert.Equal("-32768", Shown("U0-14～U0-15"));
                 }
                 finally
                 {

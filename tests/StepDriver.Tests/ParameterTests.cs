@@ -26,6 +26,13 @@ namespace StepDriver.Tests
         }
 
         [Fact]
+        public void HexParameterTakesADefaultWithHexLetters()
+        {
+            var para = new XmlParaItem { SerialNum = "P8-00", Name = "通道1", DefaultVal = "1A", Min = "0", Max = "FFFF", IsHex = "true" }.ConvertParam();
+            Assert.Equal(0x1A, para.DefaultVal);
+        }
+
+        [Fact]
         public void CompareRowsShowBothValuesAsTheViewFormatsThem()
         {
             DriveStandIn.OpenLibrary();

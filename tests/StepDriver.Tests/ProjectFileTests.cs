@@ -1,5 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Win32;
 using StepDriver.Definition;
 using Xunit;
 
@@ -37,6 +41,44 @@ namespace StepDriver.Tests
             Assert.Equal("1210", opened.Parameter.Model.SoftVer);
             Assert.Equal(new[] { 4000, 0x1008 }, opened.Parameter.DriverVals.ConvertAll(v => v.Value));
             Assert.Equal(new List<double> { 1.5, -2 }, opened.SampData.SampData[0]);
+        }
+
+        [Fact]
+        public void DamagedProjectFileIsReportedAndTheProgramGoesOn()
+        {
+            DriveStandIn.OpenLibrary();
+            var path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".dpro");
+            File.WriteAllText(path, "not a project");
+            var open = typeof(MainForm).GetMethod("OpenFileDpro", BindingFlags.NonPublic | BindingFlags.Instance);
+            // The main window made here subscribes to the shared notifiers; they are put back after.
+            var notifiers = typeof(NotifyEvent).GetFields(BindingFlags.NonPublic | BindingFlags.Instance);
+            var subscribed = Array.ConvertAll(notifiers, f => f.GetValue(NotifyManager.ChangeControlState));
+            try
+            {
+                var captions = DriveStandIn.AnswerDialogs(() => open.Invoke(MainForm.GetInstance(), new object[] { path }));
+                Assert.Equal(new[] { Lang.Tr("错误") }, captions);
+            }
+            finally
+            {
+                for (int i = 0; i < notifiers.Length; i++) notifiers[i].SetValue(NotifyManager.ChangeControlState, subscribed[i]);
+            }
+        }
+
+        [Fact]
+        public void FileTypeCommandQuotesTheProgramAndTheFile()
+        {
+            const string command = @"DPRO_FileType\Shell\Open\Command";
+            Registry.ClassesRoot.CreateSubKey(command).Dispose();
+            try
+            {
+                MainForm.UpdateFileTypeRegInfo();
+                using (var key = Registry.ClassesRoot.OpenSubKey(command))
+                    Assert.Equal($"\"{Application.ExecutablePath}\" \"%1\"", key.GetValue(""));
+            }
+            finally
+            {
+                Registry.ClassesRoot.DeleteSubKeyTree("DPRO_FileType");
+            }
         }
 
         [Fact]

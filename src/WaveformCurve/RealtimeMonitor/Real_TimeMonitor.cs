@@ -284,6 +284,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
             RTMonitor.MonitorFlag = false;
             RTMonitor.ThreadFlag = false;
             RTMonitor.WriteHistoryConfig();
+            ChangeControlState.ChangeRTControlsState -= Change_RTControlsState;
             Instance.Dispose();
         }
 
@@ -575,6 +576,8 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
                 _stime.min = int.Parse(DateTime.Now.Minute.ToString("D2"));
                 _stime.sec = int.Parse(DateTime.Now.Second.ToString("D2"));
                 InitSavedata();
+                // Each recording counts its own ten minutes.
+                tickStart = 0;
                 toolRecord.Text = Lang.Tr("停止");
                 timer2.Start();
             }
@@ -727,11 +730,10 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
                 index = comboBox.Items.IndexOf(item);
                 return true;
             }
-            //Keep only the lower 16 bits of the hex value
-            short data = BitConverter.ToInt16(BitConverter.GetBytes(Convert.ToInt32(comboBox.Text, 16)), 0);
+            //Keep only the lower 16 bits of the hex value; an empty box counts as 0, as in RTMonitor
+            short data = string.IsNullOrEmpty(comboBox.Text) ? (short)0 : BitConverter.ToInt16(BitConverter.GetBytes(Convert.ToInt32(comboBox.Text, 16)), 0);
             // Example: "8001" parses to 32769, and its low 16 bits read as a short give -32767;
-            // that string is compared with each item's Value. Convert.ToInt32 throws on text that
-            // is not hex, such as an empty box.
+            // that string is compared with each item's Value.
             foreach (ItemStruct item in comboBox.Items)
             {
                 if (item.Value.ToString() != data.ToString()) continue;
@@ -848,7 +850,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
             RealTimeDataSave rtSaveDates = new RealTimeDataSave();
 
             saveFileDialog1.Filter = @"RDCF|*.rdcf";
-            string thistime = DateTime.Now.ToString("yyyyMMddhhmmss");
+            string thistime = DateTime.Now.ToString("yyyyMMddHHmmss");
             saveFileDialog1.FileName = string.Format("{0}_{1}_{2}", DriverInfo.Model.DriverType, DriverInfo.Model.SoftVer, thistime);
             saveFileDialog1.RestoreDirectory = true;
 
@@ -1063,10 +1065,10 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
             }
             DriverVal data;
             // Reads the baud-rate setting and looks up the limit row for this channel count. When
-            // no row matches the count, the current limits stay as they are.
-            Modbus.SingleRead(new DriverVal("P7-01.0～1", 0), out data);
+            // the read fails or no row matches the rate or the count, the current limits stay.
+            if (Modbus.SingleRead(new DriverVal("P7-01.0～1", 0), out data) != ErrCode.Success) return;
             BaundRate baund = RTMonitor.RtFreq.BaudRates.Find(item => item.BaundRateNum == data.Value);
-            Info info = baund.Infos.Find(item => item.ChannelNum == channelnum);//Get object from channelnum
+            Info info = baund?.Infos.Find(item => item.ChannelNum == channelnum);//Get object from channelnum
             if (info == null)
             {
                 return;
