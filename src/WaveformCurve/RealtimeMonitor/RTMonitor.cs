@@ -101,7 +101,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
         /// <summary>
         /// 通道框的通道值：名称取列表值，其余按十六进制输入
         /// </summary>
-        private static short ChannelCode(ComboBox box)
+        internal static short ChannelCode(ComboBox box)
         {
             if (SampleConfig.FindNameInCombox(box)) return short.Parse(Utility.GetUiControl(box));
             return string.IsNullOrEmpty(box.Text) ? (short)0 : (short)Convert.ToInt32(box.Text, 16);

@@ -730,8 +730,8 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
                 index = comboBox.Items.IndexOf(item);
                 return true;
             }
-            //Keep only the lower 16 bits of the hex value; an empty box counts as 0, as in RTMonitor
-            short data = string.IsNullOrEmpty(comboBox.Text) ? (short)0 : BitConverter.ToInt16(BitConverter.GetBytes(Convert.ToInt32(comboBox.Text, 16)), 0);
+            //Keep only the lower 16 bits of the hex value; an empty box counts as 0
+            short data = RTMonitor.ChannelCode(comboBox);
             // Example: "8001" parses to 32769, and its low 16 bits read as a short give -32767;
             // that string is compared with each item's Value.
             foreach (ItemStruct item in comboBox.Items)
