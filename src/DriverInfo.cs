@@ -49,7 +49,7 @@ namespace StepDriver
         private static string GetTypeName(DriveModel model)
         {
             var serials = new List<DriverSerial>();
-            DriverSerial.ReadFormFile(ref serials);
+            DriverSerial.ReadFromFile(ref serials);
             var serial = serials.Find(s => s.DriveModel == model.DriveModelNum && s.DriveSeries == model.DriveSerialNum && s.ModelVal == model.ModelVal);
             return serial?.Name ?? "";
         }

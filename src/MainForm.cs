@@ -30,7 +30,7 @@ namespace StepDriver
         /// <summary>
         /// 通过启动方式启动时的文件路径
         /// </summary>
-        internal static string StartfilePath;
+        internal static string StartFilePath;
 
         #region 标记
         /// <summary>
@@ -69,11 +69,11 @@ namespace StepDriver
 
             dockPanel1.Theme = new VS2012LightTheme();
             // The update menu is enabled only if the updater file exists when the form is built.
-            tsmiUpdate.Enabled = File.Exists(Utility.Path_SoftUpdata);
+            tsmiUpdate.Enabled = File.Exists(Utility.Path_SoftUpdate);
 
             NotifyManager.ChangeControlState.CloseTimer += CloseTimer;
             NotifyManager.ChangeControlState.OpenTimer += OpenTimer;
-            NotifyManager.ChangeControlState.BlankeLabel += BlankingFilepath;
+            NotifyManager.ChangeControlState.BlankLabel += BlankingFilepath;
         }
 
         /// <summary>
@@ -94,11 +94,11 @@ namespace StepDriver
             tsslblSoftVer.Text = Lang.Tr("软件版本：") + ver + " " + date;
 
             // A file given at startup is opened as a project file, just as through the Open menu.
-            if (!string.IsNullOrEmpty(StartfilePath))
+            if (!string.IsNullOrEmpty(StartFilePath))
             {
                 Project.IsOpenFile = true;
 
-                OpenFileDpro(StartfilePath);
+                OpenFileDpro(StartFilePath);
             }
         }
 
@@ -252,8 +252,8 @@ namespace StepDriver
         private void tsmiUpdate_Click(object sender, EventArgs e)
         {
             // The updater is not started again if Utility.PrevInstance reports it already running.
-            if (Utility.PrevInstance(Utility.Path_SoftUpdata)) return;
-            Process.Start(Utility.Path_SoftUpdata, @"SetTool StepDriver");
+            if (Utility.PrevInstance(Utility.Path_SoftUpdate)) return;
+            Process.Start(Utility.Path_SoftUpdate, @"SetTool StepDriver");
         }
 
         /// <summary>

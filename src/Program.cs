@@ -22,7 +22,7 @@ namespace StepDriver
             Project.SpConfig.ReadXml();
             Project.AlarmInfo.ReadFromXml();
 
-            if (args.Length > 0) MainForm.StartfilePath = args[0];
+            if (args.Length > 0) MainForm.StartFilePath = args[0];
             MainForm.UpdateFileTypeRegInfo();
             Application.Run(MainForm.GetInstance());
         }

@@ -17,7 +17,7 @@ namespace StepDriver
     internal static class Utility
     {
         internal static string AppPath = Application.StartupPath;
-        internal static string Path_SoftUpdata = $@"{AppPath}\FM_Update.exe";
+        internal static string Path_SoftUpdate = $@"{AppPath}\FM_Update.exe";
         internal static string Path_HelpFile = $@"{AppPath}\PeltaRoStepHelp.pdf";
         internal static string Path_HelpFile_en = $@"{AppPath}\PeltaRoStepHelp_English.pdf";
 

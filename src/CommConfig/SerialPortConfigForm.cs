@@ -16,7 +16,7 @@ namespace StepDriver.CommConfig
         private Button btnCancel;
         private Button btnOK;
         private Label label4;
-        private ComboBox combBound;
+        private ComboBox combBaud;
         private Label label2;
         private ComboBox combPort;
         private Label label1;
@@ -80,7 +80,7 @@ namespace StepDriver.CommConfig
         }
         private void InitBoundRate()
         {
-            Utility.InitCombox<ItemStruct>(combBound, BaudRate);
+            Utility.InitCombox<ItemStruct>(combBaud, BaudRate);
         }
         private void InitParity()
         {
@@ -104,7 +104,7 @@ namespace StepDriver.CommConfig
             // first. FormClosing refuses OK while no port is selected.
             combPort.Text = m_spc.PortName;
             // 查找值的位置
-            Utility.SetUIControl(combBound, m_spc.BaudRate);
+            Utility.SetUIControl(combBaud, m_spc.BaudRate);
             Utility.SetUIControl(combParity, m_spc.Parity);
             Utility.SetUIControl(combStopBits, m_spc.StopBits);
         }
@@ -141,7 +141,7 @@ namespace StepDriver.CommConfig
             else
             {
                 m_spc.PortName = combPort.GetUiControl();
-                m_spc.BaudRate = int.Parse(combBound.GetUiControl());
+                m_spc.BaudRate = int.Parse(combBaud.GetUiControl());
                 m_spc.Parity = int.Parse(combParity.GetUiControl());
                 m_spc.DataBits = 8; // 目前固定为8
                 m_spc.StopBits = int.Parse(combStopBits.GetUiControl());
@@ -166,7 +166,7 @@ namespace StepDriver.CommConfig
             this.btnCancel = new Button();
             this.btnOK = new Button();
             this.label4 = new Label();
-            this.combBound = new ComboBox();
+            this.combBaud = new ComboBox();
             this.label2 = new Label();
             this.combPort = new ComboBox();
             this.label1 = new Label();
@@ -195,10 +195,10 @@ namespace StepDriver.CommConfig
             resources.ApplyResources(this.label4, "label4");
             this.label4.Name = "label4";
 
-            resources.ApplyResources(this.combBound, "combBound");
-            this.combBound.DropDownStyle = ComboBoxStyle.DropDownList;
-            this.combBound.FormattingEnabled = true;
-            this.combBound.Name = "combBound";
+            resources.ApplyResources(this.combBaud, "combBaud");
+            this.combBaud.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.combBaud.FormattingEnabled = true;
+            this.combBaud.Name = "combBaud";
 
             resources.ApplyResources(this.label2, "label2");
             this.label2.Name = "label2";
@@ -237,7 +237,7 @@ namespace StepDriver.CommConfig
             this.tableLayoutPanel1.Controls.Add(this.combPort, 1, 0);
             this.tableLayoutPanel1.Controls.Add(this.label2, 0, 1);
             this.tableLayoutPanel1.Controls.Add(this.combParity, 1, 3);
-            this.tableLayoutPanel1.Controls.Add(this.combBound, 1, 1);
+            this.tableLayoutPanel1.Controls.Add(this.combBaud, 1, 1);
             this.tableLayoutPanel1.Controls.Add(this.numericUpDownZH, 1, 5);
             this.tableLayoutPanel1.Name = "tableLayoutPanel1";
 

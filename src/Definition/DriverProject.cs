@@ -210,8 +210,8 @@ namespace StepDriver.Definition
             var driverVal = new DriverVal { SerialNum = serialNum, Value = realval };
             // The modify list is updated before the interface list; both compare against
             // DriverValueList, so the order of the two calls does not change the result.
-            UpdataModifiedParas(driverVal);
-            ParamsListUpdata(InterfaceValueList, driverVal);
+            UpdateModifiedParas(driverVal);
+            ParamsListUpdate(InterfaceValueList, driverVal);
             return true;
         }
 
@@ -259,8 +259,8 @@ namespace StepDriver.Definition
         /// </summary>
         internal void Update(DriverVal driverVal)
         {
-            ParamsListUpdata(DriverValueList, driverVal);
-            ParamsListUpdata(InterfaceValueList, driverVal);
+            ParamsListUpdate(DriverValueList, driverVal);
+            ParamsListUpdate(InterfaceValueList, driverVal);
             RefreshModify();
         }
 
@@ -284,22 +284,22 @@ namespace StepDriver.Definition
         /// <summary>
         /// 参数列表更新
         /// </summary>
-        /// <param name="paramsLiat"></param>
+        /// <param name="paramsList"></param>
         /// <param name="para"></param>
-        private static void ParamsListUpdata(List<DriverVal> paramsLiat, DriverVal para)
+        private static void ParamsListUpdate(List<DriverVal> paramsList, DriverVal para)
         {
             // The entry is located through IsUnEqualValue; when that finds no entry the list is
             // left as it is.
-            int j = paramsLiat.FindIndex(para.IsUnEqualValue);
+            int j = paramsList.FindIndex(para.IsUnEqualValue);
             if (j == -1) return;
-            paramsLiat[j].Value = para.Value;
+            paramsList[j].Value = para.Value;
         }
 
         /// <summary>
         /// 参数修改列表更新
         /// </summary>
         /// <param name="parm"></param>
-        private void UpdataModifiedParas(DriverVal parm)
+        private void UpdateModifiedParas(DriverVal parm)
         {
             // Adds the edit only when it differs from the drive; when an edit already exists it is
             // overwritten, and removed when the new value matches the drive again.

@@ -28,10 +28,10 @@ namespace StepDriver.Definition
         public int ModelVal { get; set; }
 
         /// <summary>
-        /// Read from libary
+        /// Read from library
         /// </summary>
         /// <param name="driverSerials"></param>
-        internal static void ReadFormFile(ref List<DriverSerial> driverSerials)
+        internal static void ReadFromFile(ref List<DriverSerial> driverSerials)
         {
             // ReadLib fills the list through a reference, so the result is cast back and replaces
             // the caller's list.

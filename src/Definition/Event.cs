@@ -6,7 +6,7 @@ namespace StepDriver.Definition
     {
         public delegate void EventHandler(object sender, EventArgs e);
         public event EventHandler OnEvent;
-        public event EventHandler BlankeLabel;
+        public event EventHandler BlankLabel;
         public event EventHandler CloseTimer;
         public event EventHandler OpenTimer;
         public event EventHandler ChangeRTControlsState;
@@ -21,9 +21,9 @@ namespace StepDriver.Definition
 
         public void Blanking_Label(object sender, EventArgs e)
         {
-            if (BlankeLabel != null)
+            if (BlankLabel != null)
             {
-                BlankeLabel(sender, e);
+                BlankLabel(sender, e);
             }
         }
 
@@ -60,6 +60,6 @@ namespace StepDriver.Definition
     {
         public static NotifyEvent ReadWriteRefresh = new NotifyEvent();
         public static NotifyEvent ChangeControlState = new NotifyEvent();
-        public static NotifyEvent OpenFilEvent = new NotifyEvent();
+        public static NotifyEvent OpenFileEvent = new NotifyEvent();
     }
 }

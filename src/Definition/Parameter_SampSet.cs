@@ -76,12 +76,12 @@ namespace StepDriver.Definition
         /// <summary>
         /// 曲线的索引
         /// </summary>
-        public int CruveIndex { get; set; }
+        public int CurveIndex { get; set; }
 
         /// <summary>
         /// 每个采样通道的颜色
         /// </summary>
-        public Color CruveColor { get; set; }
+        public Color CurveColor { get; set; }
 
         /// <summary>
         /// 是否显示

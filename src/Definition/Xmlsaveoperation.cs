@@ -179,7 +179,7 @@ namespace StepDriver.Definition
         /// <summary>
         /// 对应的曲线的显示划分编号
         /// </summary>
-        public readonly List<int> DiaplayAxis = new List<int>();
+        public readonly List<int> DisplayAxis = new List<int>();
 
         /// <summary>
         /// 对应的曲线的名称
@@ -250,7 +250,7 @@ namespace StepDriver.Definition
         /// </summary>
         public List<RealTimeDatas> saveSampData = new List<RealTimeDatas>();
 
-        public void ReadSampeDates(string filepath)
+        public void ReadSampDatas(string filepath)
         {
             object obj = this;
             XmlFile.Read(ref obj, filepath);
@@ -261,7 +261,7 @@ namespace StepDriver.Definition
         /// The whole collection is rewritten, so each call stores every record added so far,
         /// including this one.
         /// </summary>
-        public void SaveSampeDate(RealTimeDatas version, string filepath)
+        public void SaveSampData(RealTimeDatas version, string filepath)
         {
             this.saveSampData.Add(version);
             if (File.Exists(filepath))

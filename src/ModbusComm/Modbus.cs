@@ -59,7 +59,7 @@ namespace StepDriver.ModbusComm
         /// <param name="retryNum">retry attempts</param>
         internal static void Init(SerialPort sp, int timeout, int retryNum)
         {
-            // Takes the same lock as SandR so the port is not swapped while a request and its
+            // Takes the same lock as SendAndReceive so the port is not swapped while a request and its
             // reply are in progress.
             lock (Locker)
             {
@@ -201,7 +201,7 @@ namespace StepDriver.ModbusComm
             _serialPort.ReadTimeout = timeout;
         }
 
-        private static ErrCode SandR(byte[] sbuf, int s, out byte[] vals)
+        private static ErrCode SendAndReceive(byte[] sbuf, int s, out byte[] vals)
         {
             vals = new byte[1];
             var errCode = ErrCode.Success;
@@ -361,7 +361,7 @@ namespace StepDriver.ModbusComm
 
         #endregion
 
-        #region algorithm of commucation
+        #region algorithm of communication
 
         /// <summary>
         /// Read multiple registers starting at the given address
@@ -373,14 +373,14 @@ namespace StepDriver.ModbusComm
         static ErrCode ReadWords_Core(byte slaveAdd, ushort address, ushort[] result)
         {
             byte[] sbuf = WordsReader.Request_Buffer(slaveAdd, address, (ushort)result.Length);
-            ErrCode errcode = SandR(sbuf, WordsReader.CalcNumToReceive(sbuf), out var rBytes);
+            ErrCode errcode = SendAndReceive(sbuf, WordsReader.CalcNumToReceive(sbuf), out var rBytes);
             return errcode != ErrCode.Success ? errcode : WordsReader.Response_Buffer(rBytes, result);
         }
 
         static ErrCode WriteWords_Core(byte slaveAdd, ushort address, ushort result)
         {
             byte[] sbuf = WordsWriter.Request_Buffer(slaveAdd, address, new[] { result });
-            ErrCode errcode = SandR(sbuf, WordsWriter.CalcNumToReceive(sbuf), out var rbBytes);
+            ErrCode errcode = SendAndReceive(sbuf, WordsWriter.CalcNumToReceive(sbuf), out var rbBytes);
             return errcode != ErrCode.Success ? errcode : WordsWriter.Response_Buffer(rbBytes);
         }
 
@@ -390,21 +390,21 @@ namespace StepDriver.ModbusComm
         /// Write a parameter
         /// </summary>
         /// <param name="driverVal"></param>
-        /// <param name="errMag"></param>
+        /// <param name="errMsg"></param>
         /// <returns></returns>
-        internal static bool SingleWrite(DriverVal driverVal, out string errMag)
+        internal static bool SingleWrite(DriverVal driverVal, out string errMsg)
         {
-            return MultipleWrite(new List<DriverVal> { driverVal }, out errMag);
+            return MultipleWrite(new List<DriverVal> { driverVal }, out errMsg);
         }
 
         /// <summary>
         /// Write multiple parameters
         /// </summary>
         /// <param name="allParaItems"></param>
-        /// <param name="errMag"></param>
-        internal static bool MultipleWrite(List<DriverVal> allParaItems, out string errMag)
+        /// <param name="errMsg"></param>
+        internal static bool MultipleWrite(List<DriverVal> allParaItems, out string errMsg)
         {
-            errMag = "";
+            errMsg = "";
             if (allParaItems.Count == 0) return true;
 
             // Each DriverVal is matched to its parameter definition by SerialNum; TarValue may
@@ -414,7 +414,7 @@ namespace StepDriver.ModbusComm
             var readErr = TarValue(paras, ref allParaItems);
             if (readErr != ErrCode.Success)
             {
-                errMag = Lang.Tr(readErr);
+                errMsg = Lang.Tr(readErr);
                 return false;
             }
             // After TarValue, each 32-bit parameter fills two slots, low word then high word, so
@@ -434,14 +434,14 @@ namespace StepDriver.ModbusComm
                 var errcode = WriteSingleRegister(add, (ushort)allParaItems[j].Value);
                 if (errcode != ErrCode.Success)
                 {
-                    errMag +=
+                    errMsg +=
                         $"{allParaItems[j].SerialNum}：{Lang.Tr(errcode)}\r\n";
                 }
             }
 
             // Writing continues past a failed register; the result is false if any register
             // failed.
-            return string.IsNullOrEmpty(errMag);
+            return string.IsNullOrEmpty(errMsg);
         }
 
         internal static ErrCode SingleRead(DriverVal allParaItem, out DriverVal driverVal)
@@ -547,7 +547,7 @@ namespace StepDriver.ModbusComm
                 {
                     // The register is read from the drive only once for each run of bit fields
                     // sharing an address, so the fields write into the current value.
-                    if (val[0] == 0 && stord == 0 || stord != realparam[i].ModbusAddress)//first timeorChange to save address
+                    if (val[0] == 0 && stord == 0 || stord != realparam[i].ModbusAddress)//first time or change of address
                     {
                         sameCounter = 0;
                         stord = realparam[i].ModbusAddress;
@@ -598,10 +598,10 @@ namespace StepDriver.ModbusComm
         {
             // Parameters without "U0" are held in decimal, high*10000 + low (12345 comes from 1
             // and 2345); U0 parameters use (high << 16) | low, with low taken as its 16 bits alone.
-            return JudgeParaMergWay(serialnum) ? data + value * 10000 : (data & 0xFFFF) | value << 16;
+            return JudgeParaMergeWay(serialnum) ? data + value * 10000 : (data & 0xFFFF) | value << 16;
         }
 
-        private static bool JudgeParaMergWay(string serialNum)
+        private static bool JudgeParaMergeWay(string serialNum)
         {
             return !serialNum.Contains("U0");
         }
@@ -609,7 +609,7 @@ namespace StepDriver.ModbusComm
         private static List<int> WritePulseParas(string serialnum, int value)
         {
             List<int> values = new List<int>();
-            if (JudgeParaMergWay(serialnum))
+            if (JudgeParaMergeWay(serialnum))
             {
                 // The reverse of ReadPulseParas: 123456 splits into 3456 and 12; U0 values split
                 // into 16-bit halves.

@@ -7,14 +7,14 @@ namespace StepDriver.ModbusComm
     class WordsReader
     {
 
-        public static byte[] Request_Buffer(byte slaveAdd, ushort addresss, ushort count)
+        public static byte[] Request_Buffer(byte slaveAdd, ushort address, ushort count)
         {
             // A read request is always 8 bytes: slave, 0x03, address, count, CRC.
             MemoryStream ms = new MemoryStream(8);
             // The frame uses Modbus.SlaveNum, not slaveAdd, so the argument has no effect.
             ms.WriteByte(Modbus.SlaveNum); //Slave address
             ms.WriteByte(0x03); //Functional code
-            ms.Write(DataAlgorithm.UshortToByteArray(addresss), 0, 2); //Start address
+            ms.Write(DataAlgorithm.UshortToByteArray(address), 0, 2); //Start address
             ms.Write(DataAlgorithm.UshortToByteArray(count), 0, 2); //Quantity
             byte crc_H, crc_L;
             // The CRC covers the first 6 bytes and is appended high byte first, the order CheckCrc

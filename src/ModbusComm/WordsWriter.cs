@@ -10,12 +10,12 @@ namespace StepDriver.ModbusComm
         /// <summary>
         /// Function 06H carries one value; val holds a single word, which gives an 8-byte frame.
         /// </summary>
-        public static byte[] Request_Buffer(byte slaveAdd, ushort addresss, ushort[] val)
+        public static byte[] Request_Buffer(byte slaveAdd, ushort address, ushort[] val)
         {
             MemoryStream ms = new MemoryStream(8);
             ms.WriteByte(Modbus.SlaveNum); //Slave address
             ms.WriteByte(0x06); //Functional code
-            ms.Write(DataAlgorithm.UshortToByteArray(addresss), 0, 2); //Start address
+            ms.Write(DataAlgorithm.UshortToByteArray(address), 0, 2); //Start address
             for (int i = 0; i < val.Length; i++) //What needs to be written is written into the byte array
             {
                 byte[] temp = BitConverter.GetBytes(val[i]);

@@ -155,7 +155,7 @@ namespace StepDriver.Monitor
             ErrCode errCode = Modbus.MultipleRead(outList, out driverVals, null);
             // After a failed read, the previous values stay on screen.
             if (errCode != ErrCode.Success) return;
-            List<MonitorVal> list = this.TranFormMonitorVals(outList, driverVals);
+            List<MonitorVal> list = this.TransformMonitorVals(outList, driverVals);
             lock (this.locker)
             {
                 // The whole list is swapped under the lock and never changed in place, so the UI
@@ -163,7 +163,7 @@ namespace StepDriver.Monitor
                 this._monitorVals = list;
             }
         }
-        private List<MonitorVal> TranFormMonitorVals(List<DriverParam> driverParams, List<DriverVal> driverVals)
+        private List<MonitorVal> TransformMonitorVals(List<DriverParam> driverParams, List<DriverVal> driverVals)
         {
             List<MonitorVal> list = new List<MonitorVal>();
             // i walks parameters and j walks read values. They drift apart after any 64-bit

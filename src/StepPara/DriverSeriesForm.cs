@@ -43,7 +43,7 @@ namespace StepDriver.StepPara
             AcceptButton = btnOK;
             CancelButton = btnCancel;
 
-            DriverSerial.ReadFormFile(ref _serials);
+            DriverSerial.ReadFromFile(ref _serials);
             _serials.ForEach(s => _combSeries.Items.Add(s.Name));
             _combSeries.SelectedIndexChanged += (s, e) =>
             {

@@ -569,7 +569,7 @@ namespace StepDriver.WaveformCurve
             return true;
         }
 
-        public static void RefreshSaveCongif(List<ComboBox> channel)
+        public static void RefreshSaveConfig(List<ComboBox> channel)
         {
             // The in-memory setup is rebuilt from the driver's cached parameter values. A
             // parameter that is not cached leaves its saved field as it was.
@@ -866,7 +866,7 @@ namespace StepDriver.WaveformCurve
             return ConvertSampleData(Convert.ToSingle(raw), channelVal, false);
         }
 
-        internal static void TaiggerByteConvert(out object o, byte[] bs, SampleDataType type)
+        internal static void TriggerByteConvert(out object o, byte[] bs, SampleDataType type)
         {
             // The raw bytes are always read as a single-precision float first, whatever the type.
             // The IQ types then only divide that float by 2^n, without reading the bytes as an
@@ -894,7 +894,7 @@ namespace StepDriver.WaveformCurve
             }
         }
 
-        internal static void SetPanelYxisState(GraphPane mypane)
+        internal static void SetPanelYAxisState(GraphPane mypane)
         {
             var yLabel = string.Empty;
             var list =
@@ -935,7 +935,7 @@ namespace StepDriver.WaveformCurve
             mypane.Y2AxisList[1].Title.IsVisible = list.Count != 0;
         }
 
-        internal static void AdjustYxisScaleRange(GraphPane myPane, bool isChangedMag)
+        internal static void AdjustYAxisScaleRange(GraphPane myPane, bool isChangedMag)
         {
             if (myPane.CurveList.Count == 0)
                 return;
@@ -949,7 +949,7 @@ namespace StepDriver.WaveformCurve
                         item.YAxisIndex == j && !item.IsY2Axis);
                     if (curves.Count == 0)
                         continue;
-                    GetYxisRange(curves, out tMax, out tMin, out mag);
+                    GetYAxisRange(curves, out tMax, out tMin, out mag);
                     if (isChangedMag)
                         myPane.YAxisList[j].Scale.Mag = mag == -1 ? 0 : mag;
                     myPane.YAxisList[j].Scale.Max = tMax;
@@ -964,7 +964,7 @@ namespace StepDriver.WaveformCurve
                     if (curves.Count == 0)
                         continue;
 
-                    GetYxisRange(curves, out tMax, out tMin, out mag);
+                    GetYAxisRange(curves, out tMax, out tMin, out mag);
                     if (isChangedMag)
                         myPane.Y2AxisList[j].Scale.Mag = mag == -1 ? 0 : mag;
                     myPane.Y2AxisList[j].Scale.Max = tMax;
@@ -973,7 +973,7 @@ namespace StepDriver.WaveformCurve
             }
         }
 
-        private static void GetYxisRange(List<CurveItem> curves, out double tMax, out double tMin, out int mag)
+        private static void GetYAxisRange(List<CurveItem> curves, out double tMax, out double tMin, out int mag)
         {
             mag = -1;
             tMin = 0.0;
@@ -985,7 +985,7 @@ namespace StepDriver.WaveformCurve
 
                 double max;
                 double min;
-                GetCurveYxisRange(curves[i], out max, out min);
+                GetCurveYAxisRange(curves[i], out max, out min);
 
                 // The first curve that has points seeds the range. Empty curves are skipped, and
                 // if every curve is empty the default range of 0 to 1 is kept.
@@ -1004,7 +1004,7 @@ namespace StepDriver.WaveformCurve
             CalSuitableRange(ref mag, ref tMax, ref tMin);
         }
 
-        private static void GetCurveYxisRange(CurveItem c, out double max, out double min)
+        private static void GetCurveYAxisRange(CurveItem c, out double max, out double min)
         {
             // Callers must pass a curve with at least one point, since the first point seeds both
             // max and min.
@@ -1046,7 +1046,7 @@ namespace StepDriver.WaveformCurve
             min = total - maxDift / 2;
         }
 
-        internal static void SetCurveYxisAttr(GraphPane mypane, List<int> displayAxis)
+        internal static void SetCurveYAxisAttr(GraphPane mypane, List<int> displayAxis)
         {
             for (var i = 0; i < displayAxis.Count; i++)
             {

@@ -16,7 +16,7 @@ namespace StepDriver.Tests
         {
             DriveStandIn.OpenLibrary();
             var serials = new List<DriverSerial>();
-            DriverSerial.ReadFormFile(ref serials);
+            DriverSerial.ReadFromFile(ref serials);
             Assert.Contains(serials, s => s.Name == "DP3C" && s.DriveModel == 8 && s.DriveSeries == 4);
             Assert.Contains(Project.Driver.ParameterList.Paras, p => p.SerialNum == "P7-01.0～1" && p.BitLength == 8 && p.ModbusAddress == 0x0701);
         }

@@ -207,7 +207,7 @@ namespace StepDriver.WaveformCurve.CurveAcquisition
             while (config.SamplingChannal.Count < 16) config.SamplingChannal.Add("");
             config.ChannelConfig = Enumerable.Range(0, 16).Select(i =>
                 (short)(Project.Driver.DriverValueList.Find(v => v.SerialNum == $"P8-{i:D2}")?.Value ?? 0)).ToList();
-            SampleConfig.RefreshSaveCongif(_channels);
+            SampleConfig.RefreshSaveConfig(_channels);
             ShowConfig(config);
         }
 
@@ -454,8 +454,8 @@ namespace StepDriver.WaveformCurve.CurveAcquisition
                 curve.IsVisible = _shows[i].Checked;
                 axes.Add(_axes[i].SelectedIndex < 0 ? 0 : _axes[i].SelectedIndex);
             }
-            SampleConfig.SetCurveYxisAttr(pane, axes);
-            SampleConfig.SetPanelYxisState(pane);
+            SampleConfig.SetCurveYAxisAttr(pane, axes);
+            SampleConfig.SetPanelYAxisState(pane);
             RTMonitor.ZedGraphResetScale(_graphs[page], null);
             HasChart[page] = true;
         }

@@ -28,7 +28,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
 
         internal static volatile bool MonitorFlag;
         internal static volatile bool ThreadFlag;
-        internal static bool IsChangeYxisColor;
+        internal static bool IsChangeYAxisColor;
 
         internal static double ScaleMin;
         internal static double ScaleMax;
@@ -70,7 +70,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
             }
         }
 
-        internal static void InithistortConfig()
+        internal static void InitHistoryConfig()
         {
             if (!File.Exists(HistoryPath)) WriteHistoryConfig();
         }
@@ -204,7 +204,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
             }
             pane.XAxis.Title.Text = "/s";
             pane.XAxis.Title.IsVisible = true;
-            RefreshYAxes(pane, attr.Names, attr.DiaplayAxis, attr.Colors);
+            RefreshYAxes(pane, attr.Names, attr.DisplayAxis, attr.Colors);
         }
 
         /// <summary>
@@ -239,7 +239,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
         {
             // The range is set first: setting a scale's Max turns its auto mode off, and AxisChange
             // then works out the ticks for the new range.
-            SampleConfig.AdjustYxisScaleRange(graph.GraphPane, true);
+            SampleConfig.AdjustYAxisScaleRange(graph.GraphPane, true);
             graph.AxisChange();
             graph.Refresh();
         }
@@ -267,7 +267,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
                 axis.IsVisible = title.Count != 0;
                 axis.Title.Text = string.Join("\n", title.ToArray());
                 axis.Title.IsVisible = title.Count != 0;
-                if (IsChangeYxisColor)
+                if (IsChangeYAxisColor)
                 {
                     axis.Color = color;
                     axis.Scale.FontSpec.FontColor = color;

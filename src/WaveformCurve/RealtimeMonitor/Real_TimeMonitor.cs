@@ -54,7 +54,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
             public int sec;
         }
 
-        private List<string> _comboxComfigName = new List<string>() { Lang.Tr("不采样"), Lang.Tr("不采样"), Lang.Tr("不采样"), Lang.Tr("不采样") };
+        private List<string> _comboxConfigName = new List<string>() { Lang.Tr("不采样"), Lang.Tr("不采样"), Lang.Tr("不采样"), Lang.Tr("不采样") };
 
         public Real_TimeMonitor()
         {
@@ -92,7 +92,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
             //init zedGraph
             InitZedGraph(zedGraphControl1);
 
-            RTMonitor.InithistortConfig();
+            RTMonitor.InitHistoryConfig();
             StartBtn.Focus();
         }
 
@@ -227,7 +227,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
         }
 
         /// <summary>
-        /// Save SampFreq and Sampime setting
+        /// Save SampFreq and SampTimes setting
         /// </summary>
         private void UpdateSampFreqAndTimesConfig()
         {
@@ -236,14 +236,14 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
         }
 
         /// <summary>
-        /// UpdateRTmonitorConfig mothod
+        /// UpdateRTmonitorConfig method
         /// </summary>
         private void UpdateRTmonitorConfig()
         {
             RTMonitorConfig.RtSampleChannel.Clear();
             _channelSet.ForEach(RTMonitor.GetChannelConfigVal);
             UpdateChannelColorAndVisibleConfig();//Save ChannelColor and channelVisible setting
-            UpdateSampFreqAndTimesConfig();     //Save SampFreq and Sampime setting
+            UpdateSampFreqAndTimesConfig();     //Save SampFreq and SampTimes setting
         }
 
         /// <summary>
@@ -253,7 +253,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
         {
             playFlag = false;   //play flag false
             recordFlag = false; //record flag false
-            RTMonitor.IsChangeYxisColor = false;
+            RTMonitor.IsChangeYAxisColor = false;
 
             //If open communication port
             if (!Project.SerialPortState)
@@ -480,12 +480,12 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
                 return;
             try
             {
-                sampDatas.ReadSampeDates(saveDlg.FileName);
+                sampDatas.ReadSampDatas(saveDlg.FileName);
                 // Only the first recording stored in the file is played.
                 _saveRealTimeDatas = sampDatas.saveSampData[0];
-                // PlayShampDatas fills the channel boxes that GetChannelset then reads for curve
+                // PlaySampDatas fills the channel boxes that GetChannelset then reads for curve
                 // names, so this order is required.
-                PlayShampDatas();
+                PlaySampDatas();
                 GetChannelset();
                 toolStop.Enabled = true;
                 starttime = 0;
@@ -692,20 +692,20 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
             int index = _channelSet.IndexOf(channel);
             // The cache starts as "不采样" for all four channels. Only a changed selection rebuilds
             // the channel and clears the curves.
-            if (_comboxComfigName[index] == channel.Text)//不更改
+            if (_comboxConfigName[index] == channel.Text)//不更改
             {
                 return;
             }
             _hasChart = false;
             RTMonitor.SetChannelVal(channel, _channelSet.IndexOf(channel));
-            _comboxComfigName[index] = channel.Text;
+            _comboxConfigName[index] = channel.Text;
 
             // The allowed frequency range depends on how many channels are active, so it is
             // recalculated after every channel change.
             SetnudSampleFreMinAndMax(GetChannelNum());
 
             int tmp;
-            if (IsExis(channel, out tmp))
+            if (IsExist(channel, out tmp))
                 channel.SelectedIndex = tmp;
             _lists = new List<RollingPointPairList>();
             if (zedGraphControl1.GraphPane == null || zedGraphControl1.GraphPane.CurveList.Count == 0)
@@ -721,7 +721,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
         /// Finds the item that matches the typed channel, first by item name and then by numeric
         /// value. Returns index 0 and false when nothing matches.
         /// </summary>
-        private static bool IsExis(ComboBox comboBox, out int index)
+        private static bool IsExist(ComboBox comboBox, out int index)
         {
             index = 0;
             foreach (ItemStruct item in comboBox.Items)
@@ -807,7 +807,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
                 _channelSet.ForEach(ChangeChannel);
                 StartBtn.Text = Lang.Tr("停止");
                 RTMonitor.Sample_TimesAndIntervals((int)nudSampleFre.Value, (int)nudSampleTime.Value);
-                RTMonitor.Init(zedGraphControl1, _lists, GetCurrentCurvesColor());
+                RTMonitor.Init(zedGraphControl1, _lists, GetCurrentCurvesAttr());
                 RTMonitor.InitGlobalParams();
                 zedGraphControl1.GraphPane.XAxis.Scale.Max = RTMonitor.ScaleMax;
                 zedGraphControl1.GraphPane.XAxis.Scale.Min = RTMonitor.ScaleMin;
@@ -857,7 +857,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
             DialogResult result = saveFileDialog1.ShowDialog();
             //Displays the save file dialog box
             if (result != DialogResult.OK || saveFileDialog1.FileName.Length <= 0) return;
-            rtSaveDates.SaveSampeDate(_saveRealTimeDatas, saveFileDialog1.FileName);
+            rtSaveDates.SaveSampData(_saveRealTimeDatas, saveFileDialog1.FileName);
             // The buffer is cleared only after a completed save; cancelling the dialog keeps the
             // samples.
             _saveRealTimeDatas = new RealTimeDatas();
@@ -867,7 +867,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
         /// <summary>
         /// Play rdcf file
         /// </summary>
-        private void PlayShampDatas()
+        private void PlaySampDatas()
         {
             _stime.hour = _saveRealTimeDatas.hour;
             _stime.min = _saveRealTimeDatas.min;
@@ -914,7 +914,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
             zedGraphControl1.GraphPane.XAxis.Type = AxisType.Linear;
             zedGraphControl1.GraphPane.XAxis.Title.Text = "/s";      //Set the X axis name
             zedGraphControl1.GraphPane.XAxis.Title.IsVisible = true;
-            CurveAttr attr = GetCurrentCurvesColor();
+            CurveAttr attr = GetCurrentCurvesAttr();
             //Add a waveform curve
             for (int i = 0; i < attr.Names.Count; i++)
             {
@@ -923,7 +923,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
                 LineItem curve = zedGraphControl1.GraphPane.AddCurve(attr.Names[i], list, attr.Colors[i], SymbolType.None); //Initial curve
                 curve.IsVisible = attr.Shown[i];
             }
-            RTMonitor.RefreshYAxes(zedGraphControl1.GraphPane, attr.Names, attr.DiaplayAxis, attr.Colors);
+            RTMonitor.RefreshYAxes(zedGraphControl1.GraphPane, attr.Names, attr.DisplayAxis, attr.Colors);
             // The 5-second window with a major step of 1 is the one timeDraw_Tick scrolls.
             zedGraphControl1.GraphPane.XAxis.Scale.Max = 5;
             zedGraphControl1.GraphPane.XAxis.Scale.Min = 0;
@@ -937,7 +937,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
         /// Get the current channel attr
         /// Name,color,displayaxis
         /// </summary>
-        private static CurveAttr GetCurrentCurvesColor()
+        private static CurveAttr GetCurrentCurvesAttr()
         {
             CurveAttr attr = new CurveAttr();
             for (int i = 0; i < _channelSet.Count; i++)
@@ -951,7 +951,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
                 attr.Names.Add(_channelSet[i].Text);
                 attr.Colors.Add(_channelColorBtn[i].BackColor);
                 attr.Shown.Add(_channelShow[i].Checked);
-                attr.DiaplayAxis.Add(Utility.GetCombBoxItemValue(_channelDisplayAxis[i], _channelDisplayAxis[i].Text));
+                attr.DisplayAxis.Add(Utility.GetCombBoxItemValue(_channelDisplayAxis[i], _channelDisplayAxis[i].Text));
             }
             return attr;
         }
@@ -968,7 +968,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
                 return;
             }
             GraphPane pane = zedGraphControl1.GraphPane;
-            CurveAttr attr = GetCurrentCurvesColor();
+            CurveAttr attr = GetCurrentCurvesAttr();
             for (int i = 0; i < pane.CurveList.Count; i++)
             {
                 // Assumes there are no more curves than sampled channels, because attr is indexed
@@ -988,12 +988,12 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
                 return;
             }
             GraphPane pane = zedGraphControl1.GraphPane;
-            CurveAttr attr = GetCurrentCurvesColor();
+            CurveAttr attr = GetCurrentCurvesAttr();
             for (int i = 0; i < pane.CurveList.Count; i++)
             {
                 pane.CurveList[i].IsVisible = attr.Shown[i];
                 // An axis stays visible only while at least one visible curve is drawn on it.
-                pane.YAxisList[attr.DiaplayAxis[i]].IsVisible = pane.CurveList.Exists(c => c.YAxisIndex == attr.DiaplayAxis[i] && c.IsVisible);
+                pane.YAxisList[attr.DisplayAxis[i]].IsVisible = pane.CurveList.Exists(c => c.YAxisIndex == attr.DisplayAxis[i] && c.IsVisible);
 
             }
             RTMonitor.ZedGraphResetScale(zedGraphControl1, null);
@@ -1009,8 +1009,8 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
                 return;
             }
             GraphPane pane = zedGraphControl1.GraphPane;
-            CurveAttr attr = GetCurrentCurvesColor();
-            RTMonitor.RefreshYAxes(pane, attr.Names, attr.DiaplayAxis, attr.Colors);
+            CurveAttr attr = GetCurrentCurvesAttr();
+            RTMonitor.RefreshYAxes(pane, attr.Names, attr.DisplayAxis, attr.Colors);
             RTMonitor.ZedGraphResetScale(zedGraphControl1, null);
         }
         #endregion
@@ -1055,7 +1055,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
         }
 
         /// <summary>
-        /// Set SmapleFreq Max and min
+        /// Set SampleFreq Max and min
         /// </summary>
         private void SetnudSampleFreMinAndMax(int channelnum)
         {
