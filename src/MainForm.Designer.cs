@@ -90,7 +90,7 @@ namespace StepDriver
             this.tsbtnParamConfig.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
             resources.ApplyResources(this.tsbtnParamConfig, "tsbtnParamConfig");
             this.tsbtnParamConfig.Name = "tsbtnParamConfig";
-            this.tsbtnParamConfig.Click += new System.EventHandler(this.toolStripButton3_Click);
+            this.tsbtnParamConfig.Click += new System.EventHandler(this.tsbtnParamConfig_Click);
             // 
             // toolStripDropDownButton1
             // 
@@ -118,7 +118,7 @@ namespace StepDriver
             this.tsbtnCompare.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
             resources.ApplyResources(this.tsbtnCompare, "tsbtnCompare");
             this.tsbtnCompare.Name = "tsbtnCompare";
-            this.tsbtnCompare.Click += new System.EventHandler(this.toolStripButton2_Click);
+            this.tsbtnCompare.Click += new System.EventHandler(this.tsbtnCompare_Click);
             // 
             // tsbtnTestRun
             // 
@@ -139,7 +139,7 @@ namespace StepDriver
             this.tsbtnAlarm.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
             resources.ApplyResources(this.tsbtnAlarm, "tsbtnAlarm");
             this.tsbtnAlarm.Name = "tsbtnAlarm";
-            this.tsbtnAlarm.Click += new System.EventHandler(this.toolStripButton4_Click);
+            this.tsbtnAlarm.Click += new System.EventHandler(this.tsbtnAlarm_Click);
             // 
             // statusStrip1
             // 

@@ -211,12 +211,12 @@ namespace StepDriver
             saveFileDialog1.FileName = $"{DriverInfo.Model.DriverType}_{DriverInfo.Model.SoftVer}_{time}";
             if (saveFileDialog1.ShowDialog() != DialogResult.OK) return;
 
-            string tmp = saveFileDialog1.FileName;
+            string filePath = saveFileDialog1.FileName;
 
             // The old file is removed so both zip entries below are written to a file that no
             // longer exists.
-            if (File.Exists(tmp))
-                File.Delete(tmp);
+            if (File.Exists(filePath))
+                File.Delete(filePath);
 
             // The saved parameters are taken from the current driver at save time, not from the
             // last opened file.
@@ -226,8 +226,8 @@ namespace StepDriver
                 Model = Project.Driver.Model
             };
 
-            XmlFile.WriteZip(Project.DriverData.Parameter, tmp, "Parameter.xml");
-            XmlFile.WriteZip(Project.DriverData.SampData, tmp, "SampData.xml");
+            XmlFile.WriteZip(Project.DriverData.Parameter, filePath, "Parameter.xml");
+            XmlFile.WriteZip(Project.DriverData.SampData, filePath, "SampData.xml");
         }
 
         /// <summary>
@@ -328,7 +328,7 @@ namespace StepDriver
         /// <summary>
         /// 参数设定
         /// </summary>
-        private void toolStripButton3_Click(object sender, EventArgs e)
+        private void tsbtnParamConfig_Click(object sender, EventArgs e)
         {
             // A pane with zero logical width is treated as unusable. The form is disposed before
             // being shown again.
@@ -392,7 +392,7 @@ namespace StepDriver
         /// <summary>
         /// 参数对比
         /// </summary>
-        private void toolStripButton2_Click(object sender, EventArgs e)
+        private void tsbtnCompare_Click(object sender, EventArgs e)
         {
             if (ParamsCompareForm.GetInstance().Pane != null && ParamsCompareForm.GetInstance().Pane.NestedDockingStatus.LogicalBounds.Width == 0)
                 ParamsCompareForm.GetInstance().Dispose();
@@ -436,7 +436,7 @@ namespace StepDriver
         /// <summary>
         /// 报警
         /// </summary>
-        private void toolStripButton4_Click(object sender, EventArgs e)
+        private void tsbtnAlarm_Click(object sender, EventArgs e)
         {
             if (!Project.SerialPortState)
             {
@@ -486,10 +486,10 @@ namespace StepDriver
                 var isENA = false;
                 var alarmNo = new List<int>();
                 var isAlarm = false;
-                var res1 = DriverInfo.GetDriverStatusInfo(out isENA, out alarmNo, out isAlarm);
+                var errCode = DriverInfo.GetDriverStatusInfo(out isENA, out alarmNo, out isAlarm);
                 // Any failed status read puts the form into the offline state. That also stops
                 // timer1, so polling ends after the first failure.
-                if (res1 != ErrCode.Success)
+                if (errCode != ErrCode.Success)
                 {
                     ChangeControlState();
                     return;
@@ -836,8 +836,8 @@ namespace StepDriver
         {
             // Each menu item's Tag holds a culture name, compared with Lang.Nation. Choosing the
             // current language does nothing.
-            var ms = (ToolStripMenuItem)sender;
-            var lang = (string)ms.Tag;
+            var menuItem = (ToolStripMenuItem)sender;
+            var lang = (string)menuItem.Tag;
 
             if (Lang.Nation == lang) return;
 
@@ -845,8 +845,8 @@ namespace StepDriver
         }
         private void tsmiEnglish_Click(object sender, EventArgs e)
         {
-            var ms = (ToolStripMenuItem)sender;
-            var lang = (string)ms.Tag;
+            var menuItem = (ToolStripMenuItem)sender;
+            var lang = (string)menuItem.Tag;
 
             if (Lang.Nation == lang) return;
 

@@ -101,14 +101,14 @@ namespace StepDriver
                 MessageBox.Show(info, Lang.Tr("错误"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
             });
         }
-        public static DialogResult ShowAskMsg(string mStr)
+        public static DialogResult ShowAskMsg(string msg)
         {
-            return MessageBox.Show(mStr, Lang.Tr("询问"), MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
+            return MessageBox.Show(msg, Lang.Tr("询问"), MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
         }
 
-        public static DialogResult ShowPromptCancelMsg(string mStr)
+        public static DialogResult ShowPromptCancelMsg(string msg)
         {
-            return MessageBox.Show(mStr, Lang.Tr("询问"), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+            return MessageBox.Show(msg, Lang.Tr("询问"), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
         }
         /// <summary>
         /// 从界面线程操作UI
@@ -142,9 +142,9 @@ namespace StepDriver
                 int res;
                 // Digit runs compare as numbers, so P9 sorts before P10. Runs too long for int,
                 // and a digit run against a letter run, compare ordinally.
-                if (int.TryParse(aList[i], out int resa) && int.TryParse(bList[i], out int resb))
+                if (int.TryParse(aList[i], out int numberA) && int.TryParse(bList[i], out int numberB))
                 {
-                    res = resa.CompareTo(resb);
+                    res = numberA.CompareTo(numberB);
                 }
                 else
                     res = string.Compare(aList[i], bList[i], StringComparison.Ordinal);
@@ -449,12 +449,12 @@ namespace StepDriver
         {
             for (int i = 0; i < cb.Items.Count; i++)
             {
-                var struc = (ItemStruct)cb.Items[i];
+                var item = (ItemStruct)cb.Items[i];
                 // Every item must be an ItemStruct with a numeric StrValue. No match returns an
                 // empty string.
-                if (int.Parse(struc.StrValue) == val)
+                if (int.Parse(item.StrValue) == val)
                 {
-                    return struc.Name;
+                    return item.Name;
                 }
             }
             return "";
@@ -464,10 +464,10 @@ namespace StepDriver
         {
             for (int i = 0; i < cb.Items.Count; i++)
             {
-                var struc = (ItemStruct)cb.Items[i];
-                if (struc.StrValue.Equals(val))
+                var item = (ItemStruct)cb.Items[i];
+                if (item.StrValue.Equals(val))
                 {
-                    return struc.Name;
+                    return item.Name;
                 }
             }
             return "";
@@ -476,10 +476,10 @@ namespace StepDriver
         {
             for (int i = 0; i < cb.Items.Count; i++)
             {
-                var struc = (ItemStruct)cb.Items[i];
-                if (struc.Name.Equals(name))
+                var item = (ItemStruct)cb.Items[i];
+                if (item.Name.Equals(name))
                 {
-                    return int.Parse(struc.Value.ToString());
+                    return int.Parse(item.Value.ToString());
                 }
             }
             // Unlike the name lookups, a missing name throws.
@@ -724,20 +724,20 @@ namespace StepDriver
         }
 
 
-        internal static void SetComboBoxText(ComboBox a, short val, Action action)
+        internal static void SetComboBoxText(ComboBox box, short val, Action action)
         {
-            string name = GetCombBoxItemName(a, val);
+            string name = GetCombBoxItemName(box, val);
             if (string.IsNullOrEmpty(name))
             {
                 if (action != null)
                 {
                     action.Invoke();
-                    name = GetCombBoxItemName(a, val);
+                    name = GetCombBoxItemName(box, val);
                 }
             }
             // When no item has this value, action may refill the items before one retry. If the
             // value is still unmatched it is shown as hex: 26 shows as 1A and -1 as FFFF.
-            a.Text = (string.IsNullOrEmpty(name) == true) ? val.ToString("X") : name;
+            box.Text = (string.IsNullOrEmpty(name) == true) ? val.ToString("X") : name;
         }
         /// <summary>
         /// округлить значение

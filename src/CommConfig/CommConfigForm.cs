@@ -23,7 +23,7 @@ namespace StepDriver.CommConfig
         private Timer timer1;
         private ToolStrip toolStrip1;
         private ToolStripButton tsbtnSearch;
-        private ToolStripButton toolStripButton1;
+        private ToolStripButton tsbtnPortConfig;
         private System.ComponentModel.IContainer components = null;
 
         internal static CommConfigForm GetInstance()
@@ -108,10 +108,10 @@ namespace StepDriver.CommConfig
             Utility.SyncInvoke(this, MatchSerialPort);
         }
 
-        private void toolStripButton1_Click(object sender, EventArgs e)
+        private void tsbtnPortConfig_Click(object sender, EventArgs e)
         {
-            var csForm = new SerialPortConfigForm(Project.SpConfig);
-            if (csForm.ShowDialog() != DialogResult.OK) return;
+            var portForm = new SerialPortConfigForm(Project.SpConfig);
+            if (portForm.ShowDialog() != DialogResult.OK) return;
             // The edited settings are saved before reconnecting, even if the reconnect then fails.
             Project.SpConfig.WriteXml();
             // 修改完毕
@@ -196,7 +196,7 @@ namespace StepDriver.CommConfig
             var allports = Utility.GetAllComPort();
             try
             {
-                foreach (ItemStruct bound in SerialPortConfigForm.BaudRate)
+                foreach (ItemStruct baud in SerialPortConfigForm.BaudRate)
                 {
                     foreach (ItemStruct parity in SerialPortConfigForm.Parity)
                     {
@@ -206,11 +206,11 @@ namespace StepDriver.CommConfig
                             {
                                 // Port items hold only the number, so the name is built as COM
                                 // plus that value.
-                                string p = $"COM{port.Value}";
+                                string portName = $"COM{port.Value}";
                                 try
                                 {
-                                    Project.SpConfig.PortName = p;
-                                    Project.SpConfig.RefreshBaudRate((int)bound.Value);
+                                    Project.SpConfig.PortName = portName;
+                                    Project.SpConfig.RefreshBaudRate((int)baud.Value);
                                     Project.SpConfig.RefreshParity((int)parity.Value);
                                     Project.SpConfig.RefreshStopBits((int)stopBit.Value);
 
@@ -276,7 +276,7 @@ namespace StepDriver.CommConfig
             this.lblErr = new Label();
             this.timer1 = new Timer(this.components);
             this.toolStrip1 = new ToolStrip();
-            this.toolStripButton1 = new ToolStripButton();
+            this.tsbtnPortConfig = new ToolStripButton();
             this.tsbtnSearch = new ToolStripButton();
             this.toolStrip1.SuspendLayout();
             this.SuspendLayout();
@@ -317,13 +317,13 @@ namespace StepDriver.CommConfig
 
             resources.ApplyResources(this.toolStrip1, "toolStrip1");
             this.toolStrip1.ImageScalingSize = new System.Drawing.Size(20, 20);
-            this.toolStrip1.Items.AddRange(new ToolStripItem[] { this.toolStripButton1, this.tsbtnSearch });
+            this.toolStrip1.Items.AddRange(new ToolStripItem[] { this.tsbtnPortConfig, this.tsbtnSearch });
             this.toolStrip1.Name = "toolStrip1";
 
-            resources.ApplyResources(this.toolStripButton1, "toolStripButton1");
-            this.toolStripButton1.DisplayStyle = ToolStripItemDisplayStyle.Text;
-            this.toolStripButton1.Name = "toolStripButton1";
-            this.toolStripButton1.Click += new EventHandler(this.toolStripButton1_Click);
+            resources.ApplyResources(this.tsbtnPortConfig, "tsbtnPortConfig");
+            this.tsbtnPortConfig.DisplayStyle = ToolStripItemDisplayStyle.Text;
+            this.tsbtnPortConfig.Name = "tsbtnPortConfig";
+            this.tsbtnPortConfig.Click += new EventHandler(this.tsbtnPortConfig_Click);
 
             resources.ApplyResources(this.tsbtnSearch, "tsbtnSearch");
             this.tsbtnSearch.DisplayStyle = ToolStripItemDisplayStyle.Text;

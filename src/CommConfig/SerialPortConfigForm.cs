@@ -70,9 +70,9 @@ namespace StepDriver.CommConfig
         private void InitPorts()
         {
             List<ItemStruct> items = new List<ItemStruct>();
-            string[] tmp = SerialPort.GetPortNames();
-            Array.Sort(tmp);
-            foreach (var item in tmp)
+            string[] portNames = SerialPort.GetPortNames();
+            Array.Sort(portNames);
+            foreach (var item in portNames)
             {
                 items.Add(new ItemStruct(item, item));
             }

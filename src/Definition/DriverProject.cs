@@ -99,15 +99,15 @@ namespace StepDriver.Definition
             Utility.SortList(ModifyValuesList);
             ModifyValuesList.ForEach(t =>
             {
-                int j1 = DriverValueList.FindIndex(d => d.SerialNum.Equals(t.SerialNum));
+                int driveIndex = DriverValueList.FindIndex(d => d.SerialNum.Equals(t.SerialNum));
                 // Edits with no drive value or no library definition are skipped silently instead
                 // of raising.
-                if (j1 == -1) return;
-                int j2 = this.ParameterList.Paras.FindIndex(p => p.SerialNum.Equals(t.SerialNum));
-                if (j2 == -1) return;
-                string val = Utility.GetValue(this.ParameterList.Paras[j2], this.DriverValueList[j1].Value);
-                string editval = Utility.GetValue(this.ParameterList.Paras[j2], t.Value);
-                DifParaData dif = new DifParaData(t.SerialNum, this.ParameterList.Paras[j2].Name, val, editval);
+                if (driveIndex == -1) return;
+                int paraIndex = this.ParameterList.Paras.FindIndex(p => p.SerialNum.Equals(t.SerialNum));
+                if (paraIndex == -1) return;
+                string val = Utility.GetValue(this.ParameterList.Paras[paraIndex], this.DriverValueList[driveIndex].Value);
+                string editval = Utility.GetValue(this.ParameterList.Paras[paraIndex], t.Value);
+                DifParaData dif = new DifParaData(t.SerialNum, this.ParameterList.Paras[paraIndex].Name, val, editval);
                 diffParas.Add(dif);
             });
             return diffParas;
@@ -180,10 +180,10 @@ namespace StepDriver.Definition
                 InterfaceValueList.Add(new DriverVal(p.SerialNum, p.Value));
                 // A freshly read value supersedes any pending edit for the same parameter, since
                 // interface and drive are now equal again.
-                int i1 = ModifyValuesList.FindIndex(m => m.SerialNum.Equals(p.SerialNum));
-                if (i1 != -1)
+                int i = ModifyValuesList.FindIndex(m => m.SerialNum.Equals(p.SerialNum));
+                if (i != -1)
                 {
-                    ModifyValuesList.RemoveAt(i1);
+                    ModifyValuesList.RemoveAt(i);
                 }
             });
 
@@ -298,20 +298,20 @@ namespace StepDriver.Definition
         /// <summary>
         /// 参数修改列表更新
         /// </summary>
-        /// <param name="parm"></param>
-        private void UpdateModifiedParas(DriverVal parm)
+        /// <param name="driverVal"></param>
+        private void UpdateModifiedParas(DriverVal driverVal)
         {
             // Adds the edit only when it differs from the drive; when an edit already exists it is
             // overwritten, and removed when the new value matches the drive again.
-            int index = this.ModifyValuesList.FindIndex(item => item.SerialNum == parm.SerialNum);
+            int index = this.ModifyValuesList.FindIndex(item => item.SerialNum == driverVal.SerialNum);
             if (index == -1)
             {
-                if (this.DriverValueList.Exists(parm.IsUnEqualValue)) this.ModifyValuesList.Add(parm);
+                if (this.DriverValueList.Exists(driverVal.IsUnEqualValue)) this.ModifyValuesList.Add(driverVal);
             }
             else
             {
-                this.ModifyValuesList[index].Value = parm.Value;
-                if (!this.DriverValueList.Exists(parm.IsUnEqualValue))
+                this.ModifyValuesList[index].Value = driverVal.Value;
+                if (!this.DriverValueList.Exists(driverVal.IsUnEqualValue))
                     this.ModifyValuesList.RemoveAt(index);
             }
         }
@@ -319,7 +319,7 @@ namespace StepDriver.Definition
         internal void SaveParams()
         {
             string fileName;
-            using (SaveFileDialog saveFileDialog1 = new SaveFileDialog
+            using (SaveFileDialog saveDlg = new SaveFileDialog
             {
                 Filter = "DPV|*.dpv"
             })
@@ -327,11 +327,11 @@ namespace StepDriver.Definition
                 // "HH" is a 24-hour clock, so a morning and an evening save get different names.
                 string timeStamp = DateTime.Now.ToString("yyyyMMddHHmmss");
 
-                saveFileDialog1.FileName = string.Format("{0}_{1}_{2}", Model.DriverType, Model.SoftVer, timeStamp);
+                saveDlg.FileName = string.Format("{0}_{1}_{2}", Model.DriverType, Model.SoftVer, timeStamp);
 
-                if (saveFileDialog1.ShowDialog() != DialogResult.OK) return;
+                if (saveDlg.ShowDialog() != DialogResult.OK) return;
 
-                fileName = saveFileDialog1.FileName;
+                fileName = saveDlg.FileName;
             }
 
             // The interface list is stored by reference, so what gets saved is the shown values
@@ -351,9 +351,9 @@ namespace StepDriver.Definition
         /// </summary>
         private string GetFilePath(string driverType, string driverVer)
         {
-            for (int i1 = 0; i1 < Project.ParaLibZip.EntryFileNames.Count; i1++)
+            for (int i = 0; i < Project.ParaLibZip.EntryFileNames.Count; i++)
             {
-                var split = Project.ParaLibZip.EntryFileNames[i1].Split(new string[] { "/" }, StringSplitOptions.RemoveEmptyEntries);
+                var split = Project.ParaLibZip.EntryFileNames[i].Split(new string[] { "/" }, StringSplitOptions.RemoveEmptyEntries);
                 // Only four-part paths and four-character versions are considered; anything else
                 // never matches.
                 if (split.Length == 4 && driverVer != null && driverVer.Length == 4)
@@ -362,21 +362,21 @@ namespace StepDriver.Definition
                     // folder.
                     if (split[1].Replace("-", "") == driverType.Replace("-", ""))
                     {
-                        if (split[2].Equals(driverVer)) return Project.ParaLibZip.EntryFileNames[i1];
+                        if (split[2].Equals(driverVer)) return Project.ParaLibZip.EntryFileNames[i];
                     }
                 }
             }
 
-            for (int i1 = 0; i1 < Project.ParaLibZip.EntryFileNames.Count; i1++)
+            for (int i = 0; i < Project.ParaLibZip.EntryFileNames.Count; i++)
             {
-                var split = Project.ParaLibZip.EntryFileNames[i1].Split(new string[] { "/" }, StringSplitOptions.RemoveEmptyEntries);
+                var split = Project.ParaLibZip.EntryFileNames[i].Split(new string[] { "/" }, StringSplitOptions.RemoveEmptyEntries);
                 if (split.Length == 4 && driverVer != null && driverVer.Length == 4)
                 {
                     if (split[1].Replace("-", "") == driverType.Replace("-", ""))
                     {
                         if (split[2].Substring(0, 3) == driverVer.Substring(0, 3) || (driverType.Contains(StepSeries.DP3L.ToString()) && split[2].Substring(0, 2) == driverVer.Substring(0, 2)))
                         {
-                            return Project.ParaLibZip.EntryFileNames[i1];
+                            return Project.ParaLibZip.EntryFileNames[i];
                         }
                     }
                 }

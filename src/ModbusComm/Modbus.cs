@@ -201,7 +201,7 @@ namespace StepDriver.ModbusComm
             _serialPort.ReadTimeout = timeout;
         }
 
-        private static ErrCode SendAndReceive(byte[] sbuf, int s, out byte[] vals)
+        private static ErrCode SendAndReceive(byte[] sbuf, int receiveLength, out byte[] vals)
         {
             vals = new byte[1];
             var errCode = ErrCode.Success;
@@ -214,7 +214,7 @@ namespace StepDriver.ModbusComm
                     errCode = SendData(sbuf);
                     if (errCode == ErrCode.Success)
                     {
-                        errCode = ReciveData(s, out vals);
+                        errCode = ReciveData(receiveLength, out vals);
                         // A short exception reply (5 bytes) never fills the expected length, so
                         // after a timeout the partial buffer is checked to tell a timeout apart
                         // from a Modbus exception.
@@ -377,9 +377,9 @@ namespace StepDriver.ModbusComm
             return errcode != ErrCode.Success ? errcode : WordsReader.Response_Buffer(rBytes, result);
         }
 
-        static ErrCode WriteWords_Core(byte slaveAdd, ushort address, ushort result)
+        static ErrCode WriteWords_Core(byte slaveAdd, ushort address, ushort value)
         {
-            byte[] sbuf = WordsWriter.Request_Buffer(slaveAdd, address, new[] { result });
+            byte[] sbuf = WordsWriter.Request_Buffer(slaveAdd, address, new[] { value });
             ErrCode errcode = SendAndReceive(sbuf, WordsWriter.CalcNumToReceive(sbuf), out var rbBytes);
             return errcode != ErrCode.Success ? errcode : WordsWriter.Response_Buffer(rbBytes);
         }
@@ -418,20 +418,19 @@ namespace StepDriver.ModbusComm
                 return false;
             }
             // After TarValue, each 32-bit parameter fills two slots, low word then high word, so
-            // number lines up index for index with allParaItems.
-            List<ushort> number = new List<ushort>();
+            // addresses lines up index for index with allParaItems.
+            List<ushort> addresses = new List<ushort>();
             for (int i = 0; i < paras.Count; i++)
             {
-                number.Add(paras[i].ModbusAddress);
+                addresses.Add(paras[i].ModbusAddress);
                 if (paras[i].BitLength == 32)
-                    number.Add((ushort)(paras[i].ModbusAddress + 1));
+                    addresses.Add((ushort)(paras[i].ModbusAddress + 1));
             }
 
-            for (var j = 0; j < number.Count; j++)
+            for (var j = 0; j < addresses.Count; j++)
             {
-                var add = number[j];
                 // The value is cast to ushort, so only the low 16 bits of each entry are written.
-                var errcode = WriteSingleRegister(add, (ushort)allParaItems[j].Value);
+                var errcode = WriteSingleRegister(addresses[j], (ushort)allParaItems[j].Value);
                 if (errcode != ErrCode.Success)
                 {
                     errMsg +=
@@ -492,38 +491,38 @@ namespace StepDriver.ModbusComm
         internal static ErrCode MultipleRead(List<DriverVal> allParaItems, out List<DriverVal> vals, Action<int> processbarNotify = null)
         {
             vals = new List<DriverVal>();
-            List<ushort> number = new List<ushort>();//parameter address list Parse parameter information
+            List<ushort> addresses = new List<ushort>();//parameter address list Parse parameter information
             var paras = allParaItems.ConvertAll(a => Project.Driver.ParameterList.GetDriverParam(a.SerialNum));
             paras.ForEach(tmp =>
             {
-                number.Add(tmp.ModbusAddress);
+                addresses.Add(tmp.ModbusAddress);
                 // A 32-bit value spans two consecutive registers and a 64-bit value spans four;
                 // each address is listed so grouping can merge contiguous runs.
                 if (tmp.BitLength == 32 || tmp.BitLength == 64)
-                    number.Add((ushort)(tmp.ModbusAddress + 1));
+                    addresses.Add((ushort)(tmp.ModbusAddress + 1));
                 if (tmp.BitLength == 64)
                 {
-                    number.Add((ushort)(tmp.ModbusAddress + 2));
-                    number.Add((ushort)(tmp.ModbusAddress + 3));
+                    addresses.Add((ushort)(tmp.ModbusAddress + 2));
+                    addresses.Add((ushort)(tmp.ModbusAddress + 3));
                 }
             });
 
-            // Each group is taken to be a count of contiguous addresses; number[pp] is the first
-            // address of the next run.
-            var ccc = Utility.Grouping(number);             //Group by address Read data
+            // Each group is taken to be a count of contiguous addresses; addresses[first] is the
+            // first address of the next run.
+            var groups = Utility.Grouping(addresses);       //Group by address Read data
             var dataList = new List<ushort>();
-            var pp = 0;                                     //Subscript
+            var first = 0;                                  //Subscript
             var temp = 0;
-            foreach (var c in ccc)
+            foreach (var count in groups)
             {
-                var errcode = ReadHoldingRegisters(number[pp], c, out ushort[] vs);       //Read data
+                var errcode = ReadHoldingRegisters(addresses[first], count, out ushort[] words);       //Read data
                 if (errcode != ErrCode.Success)
                     return errcode;
-                dataList.AddRange(new List<ushort>(vs));
-                pp += c;
+                dataList.AddRange(new List<ushort>(words));
+                first += count;
                 // Integer division makes each step 100 / count; for 3 groups that is 0, 33, 66, so
                 // the bar never reaches 100 here.
-                processbarNotify?.Invoke(temp++ * (100 / ccc.Count));
+                processbarNotify?.Invoke(temp++ * (100 / groups.Count));
             }
 
             vals = DataProcessing(paras, dataList, allParaItems);
@@ -537,7 +536,7 @@ namespace StepDriver.ModbusComm
         private static ErrCode TarValue(List<DriverParam> realparam, ref List<DriverVal> param)
         {
             var val = new ushort[1];//stored value
-            ushort stord = 0;//stored address
+            ushort storedAddress = 0;//stored address
             var sameCounter = 0;
             for (int i = 0, j = 0; i < realparam.Count; i++, j++)
             {
@@ -547,12 +546,12 @@ namespace StepDriver.ModbusComm
                 {
                     // The register is read from the drive only once for each run of bit fields
                     // sharing an address, so the fields write into the current value.
-                    if (val[0] == 0 && stord == 0 || stord != realparam[i].ModbusAddress)//first time or change of address
+                    if (val[0] == 0 && storedAddress == 0 || storedAddress != realparam[i].ModbusAddress)//first time or change of address
                     {
                         sameCounter = 0;
-                        stord = realparam[i].ModbusAddress;
+                        storedAddress = realparam[i].ModbusAddress;
                         // A failed read ends the merge with its error code.
-                        var errCode = ReadHoldingRegisters(stord, 1, out ushort[] results);
+                        var errCode = ReadHoldingRegisters(storedAddress, 1, out ushort[] results);
                         if (errCode != ErrCode.Success) return errCode;
                         val = results;
                         val[0] = (ushort)Utility.BitWrite((short)param[j].Value, val[0], realparam[i].StartBit, realparam[i].BitLength);

@@ -40,15 +40,15 @@ namespace StepDriver.ModbusComm
                     ms.WriteByte(buf[i + 3]); //What is read from the register address
                 }
 
-                byte[] buf1 = ms.ToArray();
+                byte[] data = ms.ToArray();
                 for (int i = 0; i < result.Length; i++)
                 {
                     ms.Flush();
                     ms.Position = 0;
                     // Register words come big-endian on the wire; they are swapped for the
                     // little-endian BitConverter.
-                    ms.WriteByte(buf1[2 * i + 1]);
-                    ms.WriteByte(buf1[2 * i]);
+                    ms.WriteByte(data[2 * i + 1]);
+                    ms.WriteByte(data[2 * i]);
                     result[i] = BitConverter.ToUInt16(ms.ToArray(), 0);
                 }
             }

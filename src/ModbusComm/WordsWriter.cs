@@ -22,8 +22,8 @@ namespace StepDriver.ModbusComm
                 ms.WriteByte(temp[1]);
                 ms.WriteByte(temp[0]);
             }
-            byte[] temp1 = ms.ToArray();
-            DataAlgorithm.CalcCrc(temp1, temp1.Length, out var crc_H, out var crc_L);
+            byte[] frame = ms.ToArray();
+            DataAlgorithm.CalcCrc(frame, frame.Length, out var crc_H, out var crc_L);
             ms.WriteByte(crc_H);
             ms.WriteByte(crc_L);
             byte[] rBuffer = ms.ToArray();

@@ -29,7 +29,7 @@ namespace StepDriver.Monitor
         }
         private List<MonitorControl> _monitorControls = new List<MonitorControl>();
         private List<string> _alarmList = new List<string> { "U1-00", "U1-10", "U1-11", "U1-12", "U1-13", "U1-14" };
-        private List<string> _alarmList2 = new List<string> { "U0-33", "U0-34" };
+        private List<string> _ioList = new List<string> { "U0-33", "U0-34" };
         private List<string> _siList = new List<string> { "SI1", "SI2", "SI3", "SI4", "SI5", "SI6", "SI7" };
         private List<string> _soList = new List<string> { "SO1", "SO2", "SO3", "SO4", "SO5", "SO6" };
         private static MonitorForm _monitorForm = new MonitorForm();
@@ -65,7 +65,7 @@ namespace StepDriver.Monitor
             }
             // The IO tab exists only when both U0-33 and U0-34 are present, since SI and SO values
             // come from them.
-            if (this._alarmList2.TrueForAll(str => Project.Driver.ParameterList.IsExist(str)))
+            if (this._ioList.TrueForAll(str => Project.Driver.ParameterList.IsExist(str)))
             {
                 MonitorControl ioControl = new MonitorControl
                 {
@@ -150,12 +150,12 @@ namespace StepDriver.Monitor
         private void ReadMonitorInfo()
         {
             if (!Project.SerialPortState) return;
-            List<DriverParam> outList = Project.Driver.GetMonitorParams();
+            List<DriverParam> monitorParams = Project.Driver.GetMonitorParams();
             List<DriverVal> driverVals;
-            ErrCode errCode = Modbus.MultipleRead(outList, out driverVals, null);
+            ErrCode errCode = Modbus.MultipleRead(monitorParams, out driverVals, null);
             // After a failed read, the previous values stay on screen.
             if (errCode != ErrCode.Success) return;
-            List<MonitorVal> list = this.TransformMonitorVals(outList, driverVals);
+            List<MonitorVal> list = this.TransformMonitorVals(monitorParams, driverVals);
             lock (this.locker)
             {
                 // The whole list is swapped under the lock and never changed in place, so the UI
@@ -191,7 +191,7 @@ namespace StepDriver.Monitor
                 {
                     item.Value = this.GetAlarmMsg(driverVals[j]);
                 }
-                else if (this._alarmList2.Contains(driverVals[j].SerialNum))
+                else if (this._ioList.Contains(driverVals[j].SerialNum))
                 {
                     // Only the low 8 bits are kept, shown as a binary string with the most
                     // significant bit first. For example, 5 becomes "00000101".
@@ -270,10 +270,10 @@ namespace StepDriver.Monitor
                 }
                 else
                 {
-                    List<MonitorVal> tmp = new List<MonitorVal>();
-                    this._siList.ForEach(str => tmp.AddRange(func(str)));
-                    this._soList.ForEach(str => tmp.AddRange(func(str)));
-                    item.RefreshForm(tmp);
+                    List<MonitorVal> ioVals = new List<MonitorVal>();
+                    this._siList.ForEach(str => ioVals.AddRange(func(str)));
+                    this._soList.ForEach(str => ioVals.AddRange(func(str)));
+                    item.RefreshForm(ioVals);
                 }
             });
         }

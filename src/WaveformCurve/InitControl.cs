@@ -32,9 +32,9 @@ namespace StepDriver.WaveformCurve
             }
         }
 
-        internal static void Remove64bitChannelVal(ComboBox a)
+        internal static void Remove64bitChannelVal(ComboBox box)
         {
-            var tmp = new List<ItemStruct>();
+            var channels = new List<ItemStruct>();
             ChannelConfig.ForEach(item =>
             {
                 // StrValue is parsed as short and then reinterpreted, so -32767 becomes 32769
@@ -42,13 +42,13 @@ namespace StepDriver.WaveformCurve
                 ushort val = (ushort)short.Parse(item.StrValue);
                 int len = SampleConfig.GetLengthByDataType(SampleConfig.GetDataTypeByChannelType(val));
                 // Only channels whose data length is 4 are offered.
-                if (len == 4) tmp.Add(item);
+                if (len == 4) channels.Add(item);
             });
 
-            Utility.InitCombox(a, tmp);
+            Utility.InitCombox(box, channels);
         }
 
-        public static void InitSampMode(ComboBox a)
+        public static void InitSampMode(ComboBox box)
         {
             List<ItemStruct> res = new List<ItemStruct>()
             {
@@ -58,9 +58,9 @@ namespace StepDriver.WaveformCurve
                 new ItemStruct($"4-{Lang.Tr("使能触发")}",4),
                 new ItemStruct($"5-{Lang.Tr("错误触发")}",5)
             };
-            Utility.InitCombox(a, res);
+            Utility.InitCombox(box, res);
         }
-        public static void InitSampleFre(ComboBox a)
+        public static void InitSampleFre(ComboBox box)
         {
             List<ItemStruct> res = new List<ItemStruct>();
             // Lists each divisor of NaturalFrequency, showing the resulting rate and storing the
@@ -69,10 +69,10 @@ namespace StepDriver.WaveformCurve
             for (int i = 1; i <= DriverInfo.NaturalFrequency; i++)
             {
                 if (DriverInfo.NaturalFrequency % i != 0) continue;
-                int temp = DriverInfo.NaturalFrequency / i;
-                res.Add(new ItemStruct(temp.ToString(), i));
+                int rate = DriverInfo.NaturalFrequency / i;
+                res.Add(new ItemStruct(rate.ToString(), i));
             }
-            Utility.InitCombox(a, res);
+            Utility.InitCombox(box, res);
 
         }
         public static void InitColor(List<Button> data)
@@ -88,7 +88,7 @@ namespace StepDriver.WaveformCurve
                 i += 3;
             }
         }
-        public static void InitSaveConfig(ComboBox a)
+        public static void InitSaveConfig(ComboBox box)
         {
             // The saved-config file is keyed on driver type and software version. If it is
             // missing, the combo is left as it was.
@@ -107,11 +107,11 @@ namespace StepDriver.WaveformCurve
                 };
                 tmpLst.Add(res);
             }
-            Utility.InitCombox(a, tmpLst);
+            Utility.InitCombox(box, tmpLst);
         }
         public static void InitDisplayAxis(List<ComboBox> datas)
         {
-            ItemStruct[] monitorRegion = new ItemStruct[]{
+            ItemStruct[] axes = new ItemStruct[]{
                 new ItemStruct("Axis1",0) ,
                 new ItemStruct("Axis2",1) ,
                 new ItemStruct("Axis3",2) ,
@@ -119,7 +119,7 @@ namespace StepDriver.WaveformCurve
             };
             foreach (var item in datas)
             {
-                Utility.InitCombox(item, monitorRegion);
+                Utility.InitCombox(item, axes);
             }
             // In each group of four combos the default axes are Axis1 to Axis4, in order.
             for (int i = 0; i < datas.Count; i++)
@@ -131,14 +131,14 @@ namespace StepDriver.WaveformCurve
                 i += 3;
             }
         }
-        internal static void InitTriggerConditions(ComboBox a)
+        internal static void InitTriggerConditions(ComboBox box)
         {
-            ItemStruct[] Structs = new ItemStruct[]
+            ItemStruct[] conditions = new ItemStruct[]
             {
                 new ItemStruct(Lang.Tr("大于触发阈值"),1),
                 new ItemStruct(Lang.Tr("小于触发阈值"),65535)
             };
-            Utility.InitCombox(a, Structs);
+            Utility.InitCombox(box, conditions);
         }
     }
 }

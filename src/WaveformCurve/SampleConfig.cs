@@ -22,21 +22,21 @@ namespace StepDriver.WaveformCurve
 
         public static int SampMaxNumber = 0;
 
-        public static void SetChannel(ComboBox a, int index)
+        public static void SetChannel(ComboBox box, int index)
         {
             if (!Project.SerialPortState)
                 return;
-            if (a.Text != SaveConfig.SamplingChannal[index])
+            if (box.Text != SaveConfig.SamplingChannal[index])
             {
                 try
                 {
                     // Any change to a channel clears all four chart flags, since earlier captures
                     // no longer match the new channel layout.
                     CurveInterface.Instance.HasChart = new[] { false, false, false, false };
-                    if (!string.IsNullOrEmpty(a.Text))
+                    if (!string.IsNullOrEmpty(box.Text))
                     {
-                        var writeval = ChannelConfigVal(a);
-                        var res = SamplingChannel(writeval, ChannelParaData(a, index));
+                        var writeval = ChannelConfigVal(box);
+                        var res = SamplingChannel(writeval, ChannelParaData(box, index));
                         if (res == ErrCode.Success)
                             SaveConfig.ChannelConfig[index] = (short)writeval;
                         else
@@ -49,7 +49,7 @@ namespace StepDriver.WaveformCurve
                 {
                     // The channel register is read back even when the write failed or threw, so
                     // the driver model and the display show what the drive actually holds.
-                    var acqPara = ChannelParaData(a, index);
+                    var acqPara = ChannelParaData(box, index);
                     DriverVal val;
                     var res = Modbus.SingleRead(acqPara, out val);
                     if (res == ErrCode.Success)
@@ -61,15 +61,15 @@ namespace StepDriver.WaveformCurve
             }
         }
 
-        public static void SetChannel(ComboBox a)
+        public static void SetChannel(ComboBox box)
         {
             if (!Project.SerialPortState)
                 return;
             try
             {
-                if (!string.IsNullOrEmpty(a.Text))
+                if (!string.IsNullOrEmpty(box.Text))
                 {
-                    var writeval = ChannelConfigVal(a);
+                    var writeval = ChannelConfigVal(box);
                     // An unchanged trigger channel returns before the charts are cleared or
                     // anything is written. The finally block still re-reads P8-19.
                     if (writeval == SaveConfig.TriggerChannel)
@@ -97,7 +97,7 @@ namespace StepDriver.WaveformCurve
             }
         }
 
-        public static DriverParam ChannelParaData(ComboBox a, int index)
+        public static DriverParam ChannelParaData(ComboBox box, int index)
         {
             // Channel index n maps to parameter P8-nn. For example, index 3 becomes "P8-03", and
             // the sixteen channels use P8-00 to P8-15.
@@ -125,15 +125,13 @@ namespace StepDriver.WaveformCurve
             return false;
         }
 
-        private static bool FindNameInCombox(ComboBox comb, short str)
+        private static bool FindNameInCombox(ComboBox comb, short value)
         {
             foreach (ItemStruct t in comb.Items)
             {
-                int m;
-                m = str;
                 // Matching is done on the decimal text of the value, so a negative code such as
                 // -769 only matches an item stored as "-769".
-                if (m.ToString() == t.Value.ToString())
+                if (value.ToString() == t.Value.ToString())
                 {
                     return true;
                 }
@@ -141,20 +139,20 @@ namespace StepDriver.WaveformCurve
             return false;
         }
 
-        internal static ushort ChannelConfigVal(ComboBox a)
+        internal static ushort ChannelConfigVal(ComboBox box)
         {
             try
             {
-                if (FindNameInCombox(a))
+                if (FindNameInCombox(box))
                 {
-                    var str = Utility.GetUiControl(a);
+                    var str = Utility.GetUiControl(box);
                     // A name found in the list is resolved to its decimal item value. Any other
                     // text is read as a hex channel code, so "2104" typed by hand means 0x2104.
                     return (ushort)int.Parse(str);
                 }
                 else
                 {
-                    return (ushort)int.Parse(a.Text, System.Globalization.NumberStyles.HexNumber);
+                    return (ushort)int.Parse(box.Text, System.Globalization.NumberStyles.HexNumber);
                 }
             }
             catch (Exception e)
@@ -166,7 +164,7 @@ namespace StepDriver.WaveformCurve
 
         public static void JudgeSave(List<List<int>> channel, List<List<bool>> display,
             List<List<string>> color, List<List<int>> displayAxis, int index,
-            ComboBox a, Button b, CheckBox c, ComboBox d)
+            ComboBox channelBox, Button colorButton, CheckBox showBox, ComboBox axisBox)
         {
             // The four lists are filled in parallel, one slot per setup index. A missing slot is
             // added to all of them so that they keep the same count.
@@ -177,10 +175,10 @@ namespace StepDriver.WaveformCurve
                 display.Add(new List<bool>());
                 displayAxis.Add(new List<int>());
             }
-            JudgeSave_Color(color[index], a, b);
-            JudgeSave_Channel(channel[index], a);
-            JudgeSave_Display(display[index], a, c);
-            JudgeSave_DisplayAxis(displayAxis[index], a, d);
+            JudgeSave_Color(color[index], channelBox, colorButton);
+            JudgeSave_Channel(channel[index], channelBox);
+            JudgeSave_Display(display[index], channelBox, showBox);
+            JudgeSave_DisplayAxis(displayAxis[index], channelBox, axisBox);
         }
 
         /// <summary>
@@ -188,41 +186,41 @@ namespace StepDriver.WaveformCurve
         /// the color, display and axis lists aligned with the entries written by
         /// JudgeSave_Channel.
         /// </summary>
-        internal static bool IsChannelSet(ComboBox a)
+        internal static bool IsChannelSet(ComboBox box)
         {
-            var flag = FindNameInCombox(a);
-            return (flag || a.Text != "0") &&
-                   !(flag && Utility.GetCombBoxItemValue(a, a.Text) == 0);
+            var named = FindNameInCombox(box);
+            return (named || box.Text != "0") &&
+                   !(named && Utility.GetCombBoxItemValue(box, box.Text) == 0);
         }
 
-        private static void JudgeSave_Color(ICollection<string> Value, ComboBox a, Button b)
+        private static void JudgeSave_Color(ICollection<string> value, ComboBox channelBox, Button colorButton)
         {
-            if (IsChannelSet(a))
-                Value.Add(ColorTranslator.ToHtml(b.BackColor));
+            if (IsChannelSet(channelBox))
+                value.Add(ColorTranslator.ToHtml(colorButton.BackColor));
         }
 
-        private static void JudgeSave_Channel(ICollection<int> value, ComboBox a)
+        private static void JudgeSave_Channel(ICollection<int> value, ComboBox channelBox)
         {
-            var flag = FindNameInCombox(a);
-            if (flag && Utility.GetCombBoxItemValue(a, a.Text) != 0)
+            var named = FindNameInCombox(channelBox);
+            if (named && Utility.GetCombBoxItemValue(channelBox, channelBox.Text) != 0)
             {
-                value.Add(Utility.GetCombBoxItemValue(a, a.Text));
+                value.Add(Utility.GetCombBoxItemValue(channelBox, channelBox.Text));
             }
-            if (!flag && a.Text != "0")
+            if (!named && channelBox.Text != "0")
             {
                 // Typed text is read as hex, matching ChannelConfigVal.
-                value.Add(Convert.ToInt32(a.Text, 16));
+                value.Add(Convert.ToInt32(channelBox.Text, 16));
             }
         }
 
-        private static void JudgeSave_Display(ICollection<bool> Value, ComboBox a, CheckBox c)
+        private static void JudgeSave_Display(ICollection<bool> value, ComboBox channelBox, CheckBox showBox)
         {
-            if (IsChannelSet(a)) Value.Add(c.Checked);
+            if (IsChannelSet(channelBox)) value.Add(showBox.Checked);
         }
 
-        private static void JudgeSave_DisplayAxis(ICollection<int> Value, ComboBox a, ComboBox c)
+        private static void JudgeSave_DisplayAxis(ICollection<int> value, ComboBox channelBox, ComboBox axisBox)
         {
-            if (IsChannelSet(a)) Value.Add(Utility.GetCombBoxItemValue(c, c.Text));
+            if (IsChannelSet(channelBox)) value.Add(Utility.GetCombBoxItemValue(axisBox, axisBox.Text));
         }
 
         public static List<List<string>> ChannelConfig_Name(List<List<int>> val,
@@ -240,44 +238,44 @@ namespace StepDriver.WaveformCurve
         private static List<string> ChannelConfig_Name(List<int> val,
             List<ItemStruct> items)
         {
-            var a = new List<string>();
-            foreach (var o in val)
+            var names = new List<string>();
+            foreach (var code in val)
             {
                 // Negative codes are virtual channels that are computed rather than sampled. Each
                 // one gets its own name, so it never needs a matching item.
-                if (o == -770)
+                if (code == -770)
                 {
-                    a.Add(Lang.Tr("速度反馈（虚拟通道RPM）"));
+                    names.Add(Lang.Tr("速度反馈（虚拟通道RPM）"));
                 }
 
-                if (o == -769)
+                if (code == -769)
                 {
-                    a.Add(Lang.Tr("速度指令（虚拟通道RPM）"));
+                    names.Add(Lang.Tr("速度指令（虚拟通道RPM）"));
                 }
 
-                if (o == -0x0002)
+                if (code == -0x0002)
                 {
-                    a.Add(Lang.Tr("加速度（虚拟通道RPM/ms）"));
+                    names.Add(Lang.Tr("加速度（虚拟通道RPM/ms）"));
                 }
 
-                var t = 0;
+                var searched = 0;
                 foreach (var item in items)
                 {
-                    t++;
-                    if (item.Value.ToString() == o.ToString())
+                    searched++;
+                    if (item.Value.ToString() == code.ToString())
                     {
-                        a.Add(item.Name);
+                        names.Add(item.Name);
                         break;
                     }
                     // An unknown positive code is shown as four hex digits, but only after the
                     // whole item list has been searched. Unknown codes of 0 or below get no name.
-                    if (t == items.Count && o > 0)
+                    if (searched == items.Count && code > 0)
                     {
-                        a.Add(o.ToString("X4"));
+                        names.Add(code.ToString("X4"));
                     }
                 }
             }
-            return a;
+            return names;
         }
 
         public static void ResetChannel(List<ComboBox> channel, List<short> channelVal)
@@ -321,26 +319,26 @@ namespace StepDriver.WaveformCurve
                 RemoveChannelItem(channel, acceleration);
         }
 
-        private static void AddChannelItem(List<ComboBox> channel, ItemStruct items)
+        private static void AddChannelItem(List<ComboBox> channel, ItemStruct item)
         {
-            channel.ForEach(item =>
+            channel.ForEach(box =>
             {
                 // The check keeps a box from listing the same virtual channel twice when this is
                 // called repeatedly.
-                if (!item.Items.Contains(items))
+                if (!box.Items.Contains(item))
                 {
-                    item.Items.Add(items);
+                    box.Items.Add(item);
                 }
             });
         }
 
-        private static void RemoveChannelItem(List<ComboBox> channel, ItemStruct items)
+        private static void RemoveChannelItem(List<ComboBox> channel, ItemStruct item)
         {
-            channel.ForEach(item =>
+            channel.ForEach(box =>
             {
-                if (item.Items.Contains(items))
+                if (box.Items.Contains(item))
                 {
-                    item.Items.Remove(items);
+                    box.Items.Remove(item);
                 }
             });
         }
@@ -389,30 +387,30 @@ namespace StepDriver.WaveformCurve
 
         public static string MaxTimesByChannel(string num)
         {
-            var mcode = string.Empty;
+            var count = string.Empty;
             try
             {
                 // Each sampled channel uses four bytes, so the 16384-byte buffer is divided by
                 // channels*4, and the requested count is capped there. With 2 channels the limit
                 // is 16384/8, which is 2048. When the drive reports 0 channels, the cap is 4096.
-                var cNum = GetSampleChannel() * 4;
-                if (cNum == 0)
+                var bytesPerSample = GetSampleChannel() * 4;
+                if (bytesPerSample == 0)
                 {
-                    mcode = Convert.ToInt32(num) > MaxBuf / 4
+                    count = Convert.ToInt32(num) > MaxBuf / 4
                         ? (MaxBuf / 4).ToString()
                         : num;
                 }
                 else
                 {
-                    mcode = Math.Min(Convert.ToInt32(num), MaxBuf / cNum).ToString();
+                    count = Math.Min(Convert.ToInt32(num), MaxBuf / bytesPerSample).ToString();
                 }
             }
             catch
             {
                 // A read or parse failure leaves the requested count unchanged.
-                mcode = num;
+                count = num;
             }
-            return mcode;
+            return count;
         }
 
         public static void SamplingFrequency(string str)
@@ -512,8 +510,8 @@ namespace StepDriver.WaveformCurve
             // in the channel's data type. The first four bytes are split little-endian into two
             // words, the low word for P8-20 and the high word for P8-21.
             var triggerTh = ConvertSampleData(x, channel, true);
-            var m = GetByteVals(triggerTh, GetDataTypeByChannelType(channel));
-            short[] data = { BitConverter.ToInt16(m, 0), BitConverter.ToInt16(m, 2) };
+            var bytes = GetByteVals(triggerTh, GetDataTypeByChannelType(channel));
+            short[] data = { BitConverter.ToInt16(bytes, 0), BitConverter.ToInt16(bytes, 2) };
             return data;
         }
 
@@ -554,18 +552,18 @@ namespace StepDriver.WaveformCurve
             }
         }
 
-        public static bool IsSameName(ComboBox a, ItemStruct item)
+        public static bool IsSameName(ComboBox box, ItemStruct item)
         {
-            if (a.Items.Contains(item))
+            if (box.Items.Contains(item))
             {
                 var result = Utility.ShowAskMsg(item.Name + Lang.Tr("已存在，重命名。是否覆盖保存？"));
                 if (result != DialogResult.OK) return false;
                 // On overwrite, the existing entry is moved to the top. If the user declines, the
                 // list is left unchanged.
-                a.Items.RemoveAt(a.Items.IndexOf(item));
-                a.Items.Insert(0, item);
+                box.Items.RemoveAt(box.Items.IndexOf(item));
+                box.Items.Insert(0, item);
             }
-            else a.Items.Insert(0, item);
+            else box.Items.Insert(0, item);
             return true;
         }
 
@@ -622,21 +620,21 @@ namespace StepDriver.WaveformCurve
                     Project.Driver.DriverValueList[xIndex].Value.ToString();
         }
 
-        private static void RefreshChannelInfo(ComboBox a, int i)
+        private static void RefreshChannelInfo(ComboBox box, int i)
         {
             // With no saved channel codes, the box texts are left alone. Otherwise ChannelConfig
             // must have an entry for every box index.
             if (SaveConfig.ChannelConfig.Count == 0)
                 return;
             var val = SaveConfig.ChannelConfig[i];
-            RefreshChannelInfo(a, val, i);
+            RefreshChannelInfo(box, val, i);
         }
 
-        public static void RefreshChannelInfo(ComboBox a, short val, int i)
+        public static void RefreshChannelInfo(ComboBox box, short val, int i)
         {
-            var flag = FindNameInCombox(a, val);
-            SaveConfig.SamplingChannal[i] = flag
-                ? Utility.GetCombBoxItemName(a, val.ToString())
+            var named = FindNameInCombox(box, val);
+            SaveConfig.SamplingChannal[i] = named
+                ? Utility.GetCombBoxItemName(box, val.ToString())
                 : Convert.ToString(val, 16);
         }
 
@@ -1039,11 +1037,11 @@ namespace StepDriver.WaveformCurve
             if (Math.Abs(intervals) <= 0)
                 intervals = 0.5;
 
-            var MAX = max + intervals;
-            var MIN = min - intervals;
-            var maxDift = MAX - MIN;
-            max = total + maxDift / 2;
-            min = total - maxDift / 2;
+            var paddedMax = max + intervals;
+            var paddedMin = min - intervals;
+            var span = paddedMax - paddedMin;
+            max = total + span / 2;
+            min = total - span / 2;
         }
 
         internal static void SetCurveYAxisAttr(GraphPane mypane, List<int> displayAxis)

@@ -99,9 +99,9 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
         /// <summary>
         /// Init ZedGraph
         /// </summary>
-        private void InitZedGraph(ZedGraphControl z)
+        private void InitZedGraph(ZedGraphControl graph)
         {
-            GraphPane pane = z.GraphPane;
+            GraphPane pane = graph.GraphPane;
             pane.Title.IsVisible = false;
             pane.XAxis.Title.IsVisible = false;
             pane.YAxis.Title.IsVisible = false;
@@ -115,14 +115,14 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
             // values are used as YAxisList indices, so they must be 0 to 3.
             for (int i = 0; i < 3; i++)
             {
-                z.GraphPane.YAxisList.Add(pane.YAxis.Clone());
-                z.GraphPane.YAxisList[i + 1].IsVisible = false;
+                graph.GraphPane.YAxisList.Add(pane.YAxis.Clone());
+                graph.GraphPane.YAxisList[i + 1].IsVisible = false;
             }
-            z.ContextMenuBuilder += z_ContextMenuBuilder;
-            z.IsShowPointValues = true;
-            z.GraphPane.CurveList.Clear();
-            z.AxisChange();
-            z.Refresh();
+            graph.ContextMenuBuilder += zedGraph_ContextMenuBuilder;
+            graph.IsShowPointValues = true;
+            graph.GraphPane.CurveList.Clear();
+            graph.AxisChange();
+            graph.Refresh();
         }
 
 
@@ -209,9 +209,8 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
                     // A channel is stored as the decimal text of a short. A named item takes its
                     // value from the control; typed hex such as "0010" is stored as "16". Channels
                     // stored as "0" are treated as not sampled on playback.
-                    short select = SampleConfig.FindNameInCombox(item) ? short.Parse(Utility.GetUiControl(item)) : short.Parse(item.Text, System.Globalization.NumberStyles.HexNumber);
-                    string str = select.ToString();
-                    _saveRealTimeDatas.ChannelSet.Add(str);//Save the real time data channel name
+                    short code = SampleConfig.FindNameInCombox(item) ? short.Parse(Utility.GetUiControl(item)) : short.Parse(item.Text, System.Globalization.NumberStyles.HexNumber);
+                    _saveRealTimeDatas.ChannelSet.Add(code.ToString());//Save the real time data channel name
                 });
         }
 
@@ -291,7 +290,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
         /// <summary>
         /// Rebuild of the zedGraph mouse the menu
         /// </summary>
-        private void z_ContextMenuBuilder(ZedGraphControl sender, ContextMenuStrip menuStrip, System.Drawing.Point mousePt, ZedGraphControl.ContextMenuObjectState objState)
+        private void zedGraph_ContextMenuBuilder(ZedGraphControl sender, ContextMenuStrip menuStrip, System.Drawing.Point mousePt, ZedGraphControl.ContextMenuObjectState objState)
         {
             foreach (System.Windows.Forms.ToolStripMenuItem menu in menuStrip.Items)
             {
@@ -473,14 +472,14 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
                 return;
             }
             RealTimeDataSave sampDatas = new RealTimeDataSave();
-            OpenFileDialog saveDlg = new OpenFileDialog { Filter = "RDCF|*.rdcf", RestoreDirectory = true };
+            OpenFileDialog openDlg = new OpenFileDialog { Filter = "RDCF|*.rdcf", RestoreDirectory = true };
 
 
-            if (saveDlg.ShowDialog() != DialogResult.OK) 
+            if (openDlg.ShowDialog() != DialogResult.OK) 
                 return;
             try
             {
-                sampDatas.ReadSampDatas(saveDlg.FileName);
+                sampDatas.ReadSampDatas(openDlg.FileName);
                 // Only the first recording stored in the file is played.
                 _saveRealTimeDatas = sampDatas.saveSampData[0];
                 // PlaySampDatas fills the channel boxes that GetChannelset then reads for curve
@@ -490,7 +489,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
                 toolStop.Enabled = true;
                 starttime = 0;
                 ChangeControlEnable(false);
-                toolStripFilePath.Text = Lang.Tr("文件路径：") + saveDlg.FileName;
+                toolStripFilePath.Text = Lang.Tr("文件路径：") + openDlg.FileName;
             }
             catch (Exception err)
             {
@@ -595,7 +594,6 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
             {
                 return;
             }
-            List<LineItem> myCurveList = new List<LineItem>();
             List<IPointListEdit> ipList = new List<IPointListEdit>();
             for (int i = 0; i < _historyLists.Count; i++)
             {
@@ -610,7 +608,6 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
                     return;
                 }
                 ipList.Add(ip);
-                myCurveList.Add(curve);
             }
             // X position in seconds of playback point starttime. With a rate of 100 and 2 history
             // lists, each channel gets 50 points per second, so starttime 25 lands at x = 0.5.
@@ -704,9 +701,9 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
             // recalculated after every channel change.
             SetnudSampleFreMinAndMax(GetChannelNum());
 
-            int tmp;
-            if (IsExist(channel, out tmp))
-                channel.SelectedIndex = tmp;
+            int itemIndex;
+            if (IsExist(channel, out itemIndex))
+                channel.SelectedIndex = itemIndex;
             _lists = new List<RollingPointPairList>();
             if (zedGraphControl1.GraphPane == null || zedGraphControl1.GraphPane.CurveList.Count == 0)
             {
@@ -847,7 +844,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
         private void SaveRecordFile()
         {
            
-            RealTimeDataSave rtSaveDates = new RealTimeDataSave();
+            RealTimeDataSave rtSaveDatas = new RealTimeDataSave();
 
             saveFileDialog1.Filter = @"RDCF|*.rdcf";
             string thistime = DateTime.Now.ToString("yyyyMMddHHmmss");
@@ -857,7 +854,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
             DialogResult result = saveFileDialog1.ShowDialog();
             //Displays the save file dialog box
             if (result != DialogResult.OK || saveFileDialog1.FileName.Length <= 0) return;
-            rtSaveDates.SaveSampData(_saveRealTimeDatas, saveFileDialog1.FileName);
+            rtSaveDatas.SaveSampData(_saveRealTimeDatas, saveFileDialog1.FileName);
             // The buffer is cleared only after a completed save; cancelling the dialog keeps the
             // samples.
             _saveRealTimeDatas = new RealTimeDatas();
@@ -876,8 +873,8 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
 
             _channelSet.ForEach(item =>
                 {
-                    string tt = Utility.GetCombBoxItemName(item, int.Parse(_saveRealTimeDatas.ChannelSet[_channelSet.IndexOf(item)]));
-                    if (string.IsNullOrEmpty(tt))
+                    string name = Utility.GetCombBoxItemName(item, int.Parse(_saveRealTimeDatas.ChannelSet[_channelSet.IndexOf(item)]));
+                    if (string.IsNullOrEmpty(name))
                     {
                         item.Text = int.Parse(_saveRealTimeDatas.ChannelSet[_channelSet.IndexOf(item)]).ToString("X4");
                     }
@@ -1067,8 +1064,8 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
             // Reads the baud-rate setting and looks up the limit row for this channel count. When
             // the read fails or no row matches the rate or the count, the current limits stay.
             if (Modbus.SingleRead(new DriverVal("P7-01.0～1", 0), out data) != ErrCode.Success) return;
-            BaundRate baund = RTMonitor.RtFreq.BaudRates.Find(item => item.BaundRateNum == data.Value);
-            Info info = baund?.Infos.Find(item => item.ChannelNum == channelnum);//Get object from channelnum
+            BaundRate baudRate = RTMonitor.RtFreq.BaudRates.Find(item => item.BaundRateNum == data.Value);
+            Info info = baudRate?.Infos.Find(item => item.ChannelNum == channelnum);//Get object from channelnum
             if (info == null)
             {
                 return;
