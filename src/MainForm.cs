@@ -483,10 +483,7 @@ namespace StepDriver
             try
             {
                 //Modbus
-                var isENA = false;
-                var alarmNo = new List<int>();
-                var isAlarm = false;
-                var errCode = DriverInfo.GetDriverStatusInfo(out isENA, out alarmNo, out isAlarm);
+                var errCode = DriverInfo.GetDriverStatusInfo(out var isENA, out var alarmNo, out var isAlarm);
                 // Any failed status read puts the form into the offline state. That also stops
                 // timer1, so polling ends after the first failure.
                 if (errCode != ErrCode.Success)

@@ -28,8 +28,7 @@ namespace StepDriver
             var sw = new StreamWriter(filePath);
             try
             {
-                var tt = t.GetType();
-                var serializer = new XmlSerializer(tt);
+                var serializer = new XmlSerializer(t.GetType());
                 serializer.Serialize(sw, t);
             }
 
@@ -67,7 +66,7 @@ namespace StepDriver
 
             catch (Exception e)
             {
-                System.Diagnostics.Debug.Print(@"Failed to serialize. Reason: " + e.Message);
+                Debug.Print(@"Failed to serialize. Reason: " + e.Message);
                 throw;
             }
             finally
@@ -200,9 +199,8 @@ namespace StepDriver
                 using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(wmiQuery) { Options = { Timeout = new TimeSpan(0, 0, 5) } })
                 using (ManagementObjectCollection collection = searcher.Get())
                 {
-                    foreach (var item in collection)
+                    foreach (ManagementObject obj in collection)
                     {
-                        ManagementObject obj = (ManagementObject)item;
                         string comName = obj["Name"].ToString();
                         // USB is detected on the full device name, before it is cut down to COMn.
                         bool isUsb = comName.ToLower().IndexOf("usb", StringComparison.Ordinal) > -1;
@@ -269,7 +267,7 @@ namespace StepDriver
             else throw new Exception(Lang.Tr("未实现的控件赋值"));
         }
         /// <summary>
-        /// Тool strip combo box  Получить настройки
+        /// Tool strip combo box: get the setting
         /// </summary>
         /// <param name="c"></param>
         /// <returns></returns>
@@ -284,7 +282,7 @@ namespace StepDriver
             return structure.Value;
         }
         /// <summary>
-        /// инициализировать выпадающий список
+        /// Fill a drop-down list
         /// </summary>
         /// <typeparam name="T"></typeparam>
         /// <param name="comb"></param>
@@ -306,10 +304,10 @@ namespace StepDriver
             }
         }
         /// <summary>
-        /// Установить значение Драйвера
+        /// Set the control to a drive value
         /// </summary>
         /// <param name="c"></param>
-        /// <param name="val">настройки</param>
+        /// <param name="val">setting</param>
         public static void SetUiControl(Control c, string val)
         {
             // Unparsable text leaves iVal at 0.
@@ -344,10 +342,10 @@ namespace StepDriver
             else throw new Exception(Lang.Tr("未实现的控件赋值"));
         }
         /// <summary>
-        /// Установить значение драйвера
+        /// Set the control to a drive value
         /// </summary>
         /// <param name="c"></param>
-        /// <param name="val">целое число</param>
+        /// <param name="val">integer value</param>
         public static void SetUIControl(Control c, int val)
         {
             // Same mapping as the string overload, plus TrackBar. TrackBar values are not clamped,
@@ -356,13 +354,10 @@ namespace StepDriver
             {
                 if (comb.Items[0] is ItemStruct)
                 {
-                    SetCombBoxIndex<ItemStruct>(comb, it =>
-                    {
-                        return it.Value.ToString().Equals(val.ToString());
-                    });
+                    SetCombBoxIndex<ItemStruct>(comb, it => it.Value.ToString().Equals(val.ToString()));
                 }
                 else
-                    SetCombox(c as ComboBox, val);
+                    SetCombox(comb, val);
             }
             else if (c is NumericUpDown)
             {
@@ -370,7 +365,7 @@ namespace StepDriver
             }
             else if (c is CheckBox)
             {
-                (c as CheckBox).Checked = (val == 0 ? 0 : 1) != 0;
+                (c as CheckBox).Checked = val != 0;
             }
             else if (c is TextBox)
             {
@@ -383,7 +378,7 @@ namespace StepDriver
             else throw new Exception(Lang.Tr("未实现的控件赋值"));
         }
         /// <summary>
-        /// Выпадающее меню установить индекс
+        /// Select the drop-down item that matches
         /// </summary>
         /// <typeparam name="T"></typeparam>
         /// <param name="cb"></param>
@@ -440,7 +435,7 @@ namespace StepDriver
                 comb.SelectedIndex = index;
         }
         /// <summary>
-        /// Выпадающее меню элемент имя
+        /// Name of the drop-down item with this value
         /// </summary>
         /// <param name="cb"></param>
         /// <param name="val"></param>
@@ -497,7 +492,7 @@ namespace StepDriver
         }
 
         /// <summary>
-        /// сортировка
+        /// Sort
         /// </summary>
         /// <param name="driverVals"></param>
         internal static void SortList(List<DriverVal> driverVals)
@@ -542,7 +537,7 @@ namespace StepDriver
         }
 
         /// <summary>
-        /// Судите, существует ли программа
+        /// Whether the program is already running
         /// </summary>
         /// <param name="exePath"></param>
         /// <returns></returns>
@@ -555,11 +550,11 @@ namespace StepDriver
         }
 
         /// <summary>
-        /// Считать бит в указанном регистре
+        /// Read a bit field of a register
         /// </summary>
-        /// <param name="value">Значение которое нужно</param>
-        /// <param name="bitLength">Длина по памяти</param>
-        /// <param name="bitStart">Начальная позиция</param>
+        /// <param name="value">register value</param>
+        /// <param name="bitLength">length in bits</param>
+        /// <param name="bitStart">start bit</param>
         /// <returns></returns>
         internal static bool BitsRead(short value, int bitStart, int bitLength)
         {
@@ -568,44 +563,39 @@ namespace StepDriver
         }
 
         /// <summary>
-        /// Тип преобразования（16,U16 a)
+        /// Type conversion (16 bits signed or unsigned)
         /// </summary>
         /// <param name="data"></param>
         /// <param name="isUnsigned">unsigned true</param>
         internal static int TypeConversion(ushort data, bool isUnsigned)
         {
-            int res;
             // Reinterprets the same 16 bits: 0xFFFF gives -1 when signed and 65535 when unsigned.
-            if (!isUnsigned)
-                res = (short)data;
-            else
-                res = data;
-            return res;
+            return isUnsigned ? data : (short)data;
         }
 
         /// <summary>
-        /// Считать биты из значения регистра
+        /// Read bits from a register value
         /// </summary>
-        /// <param name="value">Значение регистра</param>
-        /// <param name="bitStart">Начальная позиция</param>
-        /// <param name="bitLength">Длина</param>
+        /// <param name="value">register value</param>
+        /// <param name="bitStart">start bit</param>
+        /// <param name="bitLength">length in bits</param>
         /// <returns></returns>
         internal static short BitRead(short value, int bitStart, int bitLength)
         {
             var temp = (ushort)value;
-            // длинный
+            // too long
             if (bitStart + bitLength > 16)
             {
                 throw new Exception(Lang.Tr("超出范围，确认起始位和位长度"));
             }
-            //очистить
+            //clear
             temp <<= (16 - (bitStart + bitLength));
             temp >>= (16 - bitLength);
             // A 16-bit field with bit 15 set comes back negative after this cast.
             return (short)temp;
         }
         /// <summary>
-        /// вычислить значение указанного бита
+        /// Value of the parameter's bit field
         /// </summary>
         /// <param name="item"></param>
         /// <param name="stavalue"></param>
@@ -615,25 +605,22 @@ namespace StepDriver
             // Lengths 0, 32 and 64 mean the whole value is used. Any other length reads a field
             // from the low 16 bits of stavalue.
             if (item.BitLength == 0 || item.BitLength == 32 || item.BitLength == 64) return stavalue;
-            var diagValues = (short)stavalue;
-            var diagBits = BitRead(diagValues, item.StartBit, item.BitLength);
-            return diagBits;
+            return BitRead((short)stavalue, item.StartBit, item.BitLength);
         }
         /// <summary>
-        ///  записать / изменить  Содержание регистра  Обратите внимание на использование  unsigned и signed
+        /// Write a bit field into the register value; mind unsigned and signed
         /// 
         /// </summary>
-        /// <param name="tarvalue">запись значения</param>
-        /// <param name="stavalue">исходное значение регистра</param>
-        /// <param name="bitStart">регистр бит</param>
-        /// <param name="bitLength">регистр бит</param>
+        /// <param name="tarvalue">value to write</param>
+        /// <param name="stavalue">current register value</param>
+        /// <param name="bitStart">start bit</param>
+        /// <param name="bitLength">length in bits</param>
         /// <returns></returns>
         internal static short BitWrite(short tarvalue, ushort stavalue, int bitStart, int bitLength)
         {
             var val = (short)stavalue;
-            var del = tarvalue;
 
-            // длинный
+            // too long
             if (bitStart + bitLength > 16)
                 throw new Exception(Lang.Tr("超出范围，确认起始位和位长度"));
 
@@ -653,11 +640,10 @@ namespace StepDriver
             // field. tarvalue is not masked, so it must fit in bitLength bits; a wider value also
             // sets bits above the field. Example: tarvalue 5, stavalue 0xFFFF, start 4, length 3
             // gives 0xFFDF.
-            del = (short)((del << bitStart) | (val & (~op)));
-            return del;
+            return (short)((tarvalue << bitStart) | (val & ~op));
         }
         /// <summary>
-        /// Сгруппировать коллекцию
+        /// Group the addresses into runs
         /// </summary>
         /// <param name="data"></param>
         /// <returns></returns>
@@ -690,7 +676,7 @@ namespace StepDriver
             return count;
         }
         /// <summary>
-        /// Значение отображения формата значения
+        /// Value formatted for display
         /// </summary>
         /// <param name="item"></param>
         /// <param name="value"></param>
@@ -705,7 +691,7 @@ namespace StepDriver
                     : (item.IsUnsigned ? ((uint)value).ToString() : value.ToString());
         }
         /// <summary>
-        /// преобразовать оригинальный массив
+        /// Convert the word array to bytes
         /// </summary>
         /// <param name="b"></param>
         /// <returns></returns>
@@ -737,10 +723,10 @@ namespace StepDriver
             }
             // When no item has this value, action may refill the items before one retry. If the
             // value is still unmatched it is shown as hex: 26 shows as 1A and -1 as FFFF.
-            box.Text = (string.IsNullOrEmpty(name) == true) ? val.ToString("X") : name;
+            box.Text = string.IsNullOrEmpty(name) ? val.ToString("X") : name;
         }
         /// <summary>
-        /// округлить значение
+        /// Round the value
         /// </summary>
         /// <param name="value"></param>
         /// <returns></returns>
@@ -750,7 +736,7 @@ namespace StepDriver
             // leading decimal zeros. 1234.5678 gets 3 places (1234.568), 5 gets 3, and 0.00123 has
             // floor(log10) = -3 and gets 6.
             double bit = Math.Floor(Math.Log10(Math.Abs(value)));
-            bit = (bit > 0 ? 3 : Math.Abs(bit) + 3);
+            bit = bit > 0 ? 3 : Math.Abs(bit) + 3;
             if (double.IsInfinity(value) || double.IsNaN(value))
             {
                 value = 0;
@@ -759,7 +745,7 @@ namespace StepDriver
             // inside its digit limit. For 0, bit becomes infinite and 0 is returned as is. NaN
             // makes bit NaN and the reset 0 is returned. Infinity gets 3 places and rounds the
             // reset 0.
-            return bit < 10 ? Math.Round(value, (int)bit) : (value);
+            return bit < 10 ? Math.Round(value, (int)bit) : value;
         }
 
         /// <summary>

@@ -16,10 +16,8 @@ namespace StepDriver
         {
             try
             {
-                Type t = o.GetType();
-                XmlSerializer serializer = new XmlSerializer(t);
-                o =
-                    serializer.Deserialize(myReader);
+                XmlSerializer serializer = new XmlSerializer(o.GetType());
+                o = serializer.Deserialize(myReader);
             }
             catch (Exception ex)
             {
@@ -49,8 +47,7 @@ namespace StepDriver
                 using (ZipFile read = new ZipFile(filePath))
                 {
                     Stream memoryStream = new MemoryStream();
-                    Type t = o.GetType();
-                    XmlSerializer serializer = new XmlSerializer(t);
+                    XmlSerializer serializer = new XmlSerializer(o.GetType());
                     read.Extract(fileName, memoryStream);
                     // Extract leaves the stream at its end, so it is rewound before deserializing.
                     memoryStream.Seek(0, SeekOrigin.Begin);
@@ -87,8 +84,7 @@ namespace StepDriver
             }
             try
             {
-                Type t = o.GetType();
-                XmlSerializer serializer = new XmlSerializer(t);
+                XmlSerializer serializer = new XmlSerializer(o.GetType());
                 o = serializer.Deserialize(myReader);
             }
             catch (Exception ex)
@@ -103,10 +99,10 @@ namespace StepDriver
             return true;
         }
         /// <summary>
-        /// Чтение файла
+        /// Read a file
         /// </summary>
-        /// <param name="o">Чтение значение</param>
-        /// <param name="filePath">Путь к файлу</param>
+        /// <param name="o">object that receives what is read</param>
+        /// <param name="filePath">file path</param>
         /// <returns></returns>
         public static bool Read(ref object o, string filePath)
         {
@@ -115,7 +111,7 @@ namespace StepDriver
             return Read(ref o, new StreamReader(filePath));
         }
         /// <summary>
-        /// запись в файл
+        /// Write to a file
         /// </summary>
         /// <param name="o"></param>
         /// <param name="filePath"></param>
@@ -126,8 +122,7 @@ namespace StepDriver
             StreamWriter myWriter = new StreamWriter(filePath); //将文档写入路径path
             try
             {
-                Type t = o.GetType();
-                XmlSerializer serializer = new XmlSerializer(t);
+                XmlSerializer serializer = new XmlSerializer(o.GetType());
                 serializer.Serialize(myWriter, o);
             }
             catch (Exception ex)
@@ -150,8 +145,7 @@ namespace StepDriver
             ZipFile writer = new ZipFile(filePath);
             try
             {
-                Type t = o.GetType();
-                XmlSerializer serializer = new XmlSerializer(t);
+                XmlSerializer serializer = new XmlSerializer(o.GetType());
                 serializer.Serialize(memoryStream, o);
                 // The XML is held in memory until Save writes the archive with this entry added;
                 // it is read from where the stream stands, so it is rewound first.

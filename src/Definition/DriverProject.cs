@@ -382,9 +382,7 @@ namespace StepDriver.Definition
                 }
             }
 
-            string[] strFiles = new string[Project.ParaLibZip.EntryFileNames.Count];
-            Project.ParaLibZip.EntryFileNames.CopyTo(strFiles, 0);
-            List<string> paraLibList = new List<string>(strFiles);
+            List<string> paraLibList = new List<string>(Project.ParaLibZip.EntryFileNames);
             paraLibList = paraLibList.FindAll(str =>
             {
                 string[] split = str.Split(new string[] { "/" }, StringSplitOptions.RemoveEmptyEntries);

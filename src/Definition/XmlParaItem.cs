@@ -38,8 +38,7 @@ namespace StepDriver.Definition
             };
             if (!string.IsNullOrEmpty(IsHex)) item.IsHex = bool.Parse(IsHex);
             if (!string.IsNullOrEmpty(IsHide)) item.IsHide = bool.Parse(IsHide);
-            if (DefaultVal != null && !item.IsHex) item.DefaultVal = int.Parse(DefaultVal);
-            // A hex default such as "1A" is read only by the hex-aware conversion below.
+            // A hex default such as "1A" is read in base 16, like Min and Max.
             if (DefaultVal != null) item.DefaultVal = item.IsHex ? Convert.ToInt32(DefaultVal, 16) : Convert.ToInt32(DefaultVal);
             if (Min != null) item.Min = item.IsHex ? Convert.ToInt32(Min, 16) : Convert.ToInt32(Min);
             if (Max != null) item.Max = item.IsHex ? Convert.ToInt32(Max, 16) : Convert.ToInt32(Max);

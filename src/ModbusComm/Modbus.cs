@@ -233,8 +233,7 @@ namespace StepDriver.ModbusComm
 
             // The frame is checked again after the loop, so an exception or CRC error is returned
             // even when the receive succeeded.
-            errCode = CheckData(vals, sbuf[1]);
-            return errCode;
+            return CheckData(vals, sbuf[1]);
         }
         #endregion
 
@@ -285,7 +284,7 @@ namespace StepDriver.ModbusComm
                     else
                     {
                         ushort[] temp = new ushort[maxLength];
-                        errcode = (ReadWords_Core(SlaveNum, (ushort)(startAddress + i * maxLength), temp));
+                        errcode = ReadWords_Core(SlaveNum, (ushort)(startAddress + i * maxLength), temp);
                         if (errcode != ErrCode.Success)
                             return errcode;
                         Array.Copy(temp, 0, vals, i * maxLength, maxLength);
@@ -572,23 +571,21 @@ namespace StepDriver.ModbusComm
                 }
 
                 if (realparam[i].BitLength != 32) continue;
+                // A 32-bit SerialNum holds two names joined by "～"; the first names the low
+                // word and the second the high word.
+                string[] serialNum = param[j].SerialNum.Split(new[] { "～" }, StringSplitOptions.RemoveEmptyEntries);
+                List<int> values = WritePulseParas(param[j].SerialNum, param[j].Value);
+                DriverVal driverVal = new DriverVal
                 {
-                    // A 32-bit SerialNum holds two names joined by "～"; the first names the low
-                    // word and the second the high word.
-                    string[] serialNum = param[j].SerialNum.Split(new[] { "～" }, StringSplitOptions.RemoveEmptyEntries);
-                    List<int> values = WritePulseParas(param[j].SerialNum, param[j].Value);
-                    DriverVal driverVal = new DriverVal
-                    {
-                        SerialNum = serialNum[1],
-                        Value = values[1]
-                    };
-                    // The high word is inserted straight after the low word and j skips it, so j
-                    // stays one ahead of i for each split made so far.
-                    param.Insert(j + 1, driverVal);
-                    param[j].SerialNum = serialNum[0];
-                    param[j].Value = values[0];
-                    j++;
-                }
+                    SerialNum = serialNum[1],
+                    Value = values[1]
+                };
+                // The high word is inserted straight after the low word and j skips it, so j
+                // stays one ahead of i for each split made so far.
+                param.Insert(j + 1, driverVal);
+                param[j].SerialNum = serialNum[0];
+                param[j].Value = values[0];
+                j++;
             }
             return ErrCode.Success;
         }
@@ -648,7 +645,7 @@ namespace StepDriver.ModbusComm
                         {
                             // Sign and magnitude: bit 15 of the high word is the sign, and << 17
                             // >> 1 puts the other 15 high bits at 16 and above, beside the low 16 bits.
-                            int ret = ((high) << 17 >> 1) | (low & 0xFFFF);
+                            int ret = (high << 17 >> 1) | (low & 0xFFFF);
                             ret = Utility.BitsRead((short)data[i + 1], 15, 1) ? -ret : ret;
                             driverVal.Value = ret;
                         }
@@ -710,7 +707,7 @@ namespace StepDriver.ModbusComm
                     // The port is reopened with the new settings, and they are saved only after
                     // the reopen succeeds.
                     Project.SpConfig.InitSerialPort(Project.SerialPort, 500);
-                    Init(Project.SerialPort, 500, Modbus.RetryNum);
+                    Init(Project.SerialPort, 500, RetryNum);
 
                     Project.SpConfig.WriteXml();
                 }

@@ -29,32 +29,24 @@ namespace StepDriver.ModbusComm
 
         public static ErrCode Response_Buffer(byte[] buf, ushort[] result)
         {
-            var errcode = ErrCode.Success;
-            try
+            var errcode = Modbus.CheckData(buf, 0x03); //Check frame data
+            if (errcode != ErrCode.Success) return errcode;
+            MemoryStream ms = new MemoryStream(buf[2]);
+            for (int i = 0; i < buf[2]; i++)
             {
-                errcode = Modbus.CheckData(buf, 0x03); //Check frame data
-                if (errcode != ErrCode.Success) return errcode;
-                MemoryStream ms = new MemoryStream(buf[2]);
-                for (int i = 0; i < buf[2]; i++)
-                {
-                    ms.WriteByte(buf[i + 3]); //What is read from the register address
-                }
-
-                byte[] data = ms.ToArray();
-                for (int i = 0; i < result.Length; i++)
-                {
-                    ms.Flush();
-                    ms.Position = 0;
-                    // Register words come big-endian on the wire; they are swapped for the
-                    // little-endian BitConverter.
-                    ms.WriteByte(data[2 * i + 1]);
-                    ms.WriteByte(data[2 * i]);
-                    result[i] = BitConverter.ToUInt16(ms.ToArray(), 0);
-                }
+                ms.WriteByte(buf[i + 3]); //What is read from the register address
             }
-            catch
+
+            byte[] data = ms.ToArray();
+            for (int i = 0; i < result.Length; i++)
             {
-                throw;
+                ms.Flush();
+                ms.Position = 0;
+                // Register words come big-endian on the wire; they are swapped for the
+                // little-endian BitConverter.
+                ms.WriteByte(data[2 * i + 1]);
+                ms.WriteByte(data[2 * i]);
+                result[i] = BitConverter.ToUInt16(ms.ToArray(), 0);
             }
             return errcode;
         }

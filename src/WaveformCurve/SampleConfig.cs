@@ -226,8 +226,7 @@ namespace StepDriver.WaveformCurve
         public static List<List<string>> ChannelConfig_Name(List<List<int>> val,
             List<ItemStruct> items)
         {
-            var channelconfigitems = new List<ItemStruct>();
-            channelconfigitems.AddRange(InitControl.ChannelConfig);
+            var channelconfigitems = new List<ItemStruct>(InitControl.ChannelConfig);
             var names = new List<List<string>>();
             // A null list falls back to a copy of the default channel items, so the shared default
             // list is never handed out.
@@ -511,8 +510,7 @@ namespace StepDriver.WaveformCurve
             // words, the low word for P8-20 and the high word for P8-21.
             var triggerTh = ConvertSampleData(x, channel, true);
             var bytes = GetByteVals(triggerTh, GetDataTypeByChannelType(channel));
-            short[] data = { BitConverter.ToInt16(bytes, 0), BitConverter.ToInt16(bytes, 2) };
-            return data;
+            return new[] { BitConverter.ToInt16(bytes, 0), BitConverter.ToInt16(bytes, 2) };
         }
 
         public static void SaveToFile(string str)
@@ -641,7 +639,7 @@ namespace StepDriver.WaveformCurve
         public static int GetSampleChannel()
         {
             ushort[] data;
-            Modbus.ReadHoldingRegisters( 0x1402, 1, out data);
+            Modbus.ReadHoldingRegisters(0x1402, 1, out data);
             // The register is read as a signed 16-bit value.
             return (short)data[0];
         }
@@ -649,23 +647,21 @@ namespace StepDriver.WaveformCurve
         public static int GetByteNum()
         {
             ushort[] data;
-            Modbus.ReadHoldingRegisters( 0x1401, 1, out data);
+            Modbus.ReadHoldingRegisters(0x1401, 1, out data);
             return (short)data[0];
         }
 
         internal static SampleStat GetStat()
         {
             ushort[] data;
-            Modbus.ReadHoldingRegisters( 0x1400, 1, out data);
-            var num = (short)data[0];
-            return (SampleStat)num;
+            Modbus.ReadHoldingRegisters(0x1400, 1, out data);
+            return (SampleStat)(short)data[0];
         }
 
         public static int CurrentTime()
         {
-            ushort[] data = new ushort[2];
+            ushort[] data;
             var ecode = Modbus.ReadHoldingRegisters(0x1403, 2, out data);
-            // The array is replaced by the read, so the preset size is not relied on.
             if (ecode != 0) return 0;
             // The 32-bit value is read as two registers, low word first. For registers 0x0005 and
             // 0x0001 the result is 0x00010005, which is 65541. Any read error yields 0.
@@ -940,34 +936,30 @@ namespace StepDriver.WaveformCurve
             double tMax;
             double tMin;
             int mag;
+            for (var j = 0; j < myPane.YAxisList.Count; j++)
             {
-                for (var j = 0; j < myPane.YAxisList.Count; j++)
-                {
-                    var curves = myPane.CurveList.FindAll(item =>
-                        item.YAxisIndex == j && !item.IsY2Axis);
-                    if (curves.Count == 0)
-                        continue;
-                    GetYAxisRange(curves, out tMax, out tMin, out mag);
-                    if (isChangedMag)
-                        myPane.YAxisList[j].Scale.Mag = mag == -1 ? 0 : mag;
-                    myPane.YAxisList[j].Scale.Max = tMax;
-                    myPane.YAxisList[j].Scale.Min = tMin;
-                }
+                var curves = myPane.CurveList.FindAll(item =>
+                    item.YAxisIndex == j && !item.IsY2Axis);
+                if (curves.Count == 0)
+                    continue;
+                GetYAxisRange(curves, out tMax, out tMin, out mag);
+                if (isChangedMag)
+                    myPane.YAxisList[j].Scale.Mag = mag == -1 ? 0 : mag;
+                myPane.YAxisList[j].Scale.Max = tMax;
+                myPane.YAxisList[j].Scale.Min = tMin;
             }
+            for (var j = 0; j < myPane.Y2AxisList.Count; j++)
             {
-                for (var j = 0; j < myPane.Y2AxisList.Count; j++)
-                {
-                    var curves = myPane.CurveList.FindAll(item =>
-                        item.YAxisIndex == j && item.IsY2Axis);
-                    if (curves.Count == 0)
-                        continue;
+                var curves = myPane.CurveList.FindAll(item =>
+                    item.YAxisIndex == j && item.IsY2Axis);
+                if (curves.Count == 0)
+                    continue;
 
-                    GetYAxisRange(curves, out tMax, out tMin, out mag);
-                    if (isChangedMag)
-                        myPane.Y2AxisList[j].Scale.Mag = mag == -1 ? 0 : mag;
-                    myPane.Y2AxisList[j].Scale.Max = tMax;
-                    myPane.Y2AxisList[j].Scale.Min = tMin;
-                }
+                GetYAxisRange(curves, out tMax, out tMin, out mag);
+                if (isChangedMag)
+                    myPane.Y2AxisList[j].Scale.Mag = mag == -1 ? 0 : mag;
+                myPane.Y2AxisList[j].Scale.Max = tMax;
+                myPane.Y2AxisList[j].Scale.Min = tMin;
             }
         }
 

@@ -292,7 +292,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
         /// </summary>
         private void zedGraph_ContextMenuBuilder(ZedGraphControl sender, ContextMenuStrip menuStrip, System.Drawing.Point mousePt, ZedGraphControl.ContextMenuObjectState objState)
         {
-            foreach (System.Windows.Forms.ToolStripMenuItem menu in menuStrip.Items)
+            foreach (ToolStripMenuItem menu in menuStrip.Items)
             {
                 switch (menu.Name)
                 {
@@ -571,9 +571,9 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
             if (recordFlag)
             {
                 _stime.today = DateTime.Today.ToString("yyyy-MM-dd");
-                _stime.hour = int.Parse(DateTime.Now.Hour.ToString("D2"));
-                _stime.min = int.Parse(DateTime.Now.Minute.ToString("D2"));
-                _stime.sec = int.Parse(DateTime.Now.Second.ToString("D2"));
+                _stime.hour = DateTime.Now.Hour;
+                _stime.min = DateTime.Now.Minute;
+                _stime.sec = DateTime.Now.Second;
                 InitSavedata();
                 // Each recording counts its own ten minutes.
                 tickStart = 0;
@@ -694,7 +694,7 @@ namespace StepDriver.WaveformCurve.RealtimeMonitor
                 return;
             }
             _hasChart = false;
-            RTMonitor.SetChannelVal(channel, _channelSet.IndexOf(channel));
+            RTMonitor.SetChannelVal(channel, index);
             _comboxConfigName[index] = channel.Text;
 
             // The allowed frequency range depends on how many channels are active, so it is
