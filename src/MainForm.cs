@@ -83,8 +83,8 @@ namespace StepDriver
         {
             // These tags must match the values of Lang.Nation, such as "zh-CHS", for the language
             // check to work.
-            tsmiChinese.Tag = "zh-CHS";
-            tsmiEnglish.Tag = "en";
+            tsmiChinese.Tag = Lang.N_ZH;
+            tsmiEnglish.Tag = Lang.N_EN;
 
             tsslblCommState.Text = Lang.Tr("通信状态：离线");
             tsslblCommState.ForeColor = Color.Red;
@@ -157,9 +157,9 @@ namespace StepDriver
             Text = Lang.Tr("信捷步进驱动器调试软件");
             // The labels use Chinese text only when Lang.Nation is "zh-CHS", and English
             // otherwise.
-            tslblType.Text = Lang.Nation == "zh-CHS" ? $"驱动器型号：{Project.Driver.Model.DriverType}" : $"Driver model: {Project.Driver.Model.DriverType}";
-            tslblSoft.Text = Lang.Nation == "zh-CHS" ? $"软件：{Project.Driver.Model.SoftVer}" : $"Software：{Project.Driver.Model.SoftVer}";
-            tslblHard.Text = Lang.Nation == "zh-CHS" ? $"硬件：{Project.Driver.Model.HardVer}" : $"Hardware：{Project.Driver.Model.HardVer}";
+            tslblType.Text = Lang.Nation == Lang.N_ZH ? $"驱动器型号：{Project.Driver.Model.DriverType}" : $"Driver model: {Project.Driver.Model.DriverType}";
+            tslblSoft.Text = Lang.Nation == Lang.N_ZH ? $"软件：{Project.Driver.Model.SoftVer}" : $"Software：{Project.Driver.Model.SoftVer}";
+            tslblHard.Text = Lang.Nation == Lang.N_ZH ? $"硬件：{Project.Driver.Model.HardVer}" : $"Hardware：{Project.Driver.Model.HardVer}";
 
             ParamsConfigForm.GetInstance().Close();
             ParamsConfigForm.GetInstance().Show(dockPanel1, DockState.Document);
@@ -261,7 +261,7 @@ namespace StepDriver
         /// </summary>
         private void 帮助文档ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            if (Lang.Nation == "zh-CHS")
+            if (Lang.Nation == Lang.N_ZH)
             {
                 if (!File.Exists(Utility.Path_HelpFile)) return;
                 Utility.OpenDocument(Utility.Path_HelpFile);
@@ -633,7 +633,7 @@ namespace StepDriver
 
         public void Show_FilePath(string filepath)
         {
-            if (Lang.Nation == "zh-CHS")
+            if (Lang.Nation == Lang.N_ZH)
             {
                 Text = string.Format("信捷步进驱动器调试软件  {0}", filepath);
             }
@@ -649,9 +649,9 @@ namespace StepDriver
             // the connected drive's model, not the project's.
             Project.IsOpenFile = false;
             Text = Lang.Tr("信捷步进驱动器调试软件");
-            tslblType.Text = Lang.Nation == "zh-CHS" ? $"驱动器型号：{DriverInfo.Model.DriverType}" : $"Driver model: {DriverInfo.Model.DriverType}";
-            tslblSoft.Text = Lang.Nation == "zh-CHS" ? $"软件：{DriverInfo.Model.SoftVer}" : $"Software：{DriverInfo.Model.SoftVer}";
-            tslblHard.Text = Lang.Nation == "zh-CHS" ? $"硬件：{DriverInfo.Model.HardVer}" : $"Hardware：{DriverInfo.Model.HardVer}";
+            tslblType.Text = Lang.Nation == Lang.N_ZH ? $"驱动器型号：{DriverInfo.Model.DriverType}" : $"Driver model: {DriverInfo.Model.DriverType}";
+            tslblSoft.Text = Lang.Nation == Lang.N_ZH ? $"软件：{DriverInfo.Model.SoftVer}" : $"Software：{DriverInfo.Model.SoftVer}";
+            tslblHard.Text = Lang.Nation == Lang.N_ZH ? $"硬件：{DriverInfo.Model.HardVer}" : $"Hardware：{DriverInfo.Model.HardVer}";
         }
 
 
@@ -773,9 +773,9 @@ namespace StepDriver
             // When online, the modification baseline is the values read from the drive. When
             // offline, it is the values stored in the file.
             project.InitModifyAndDriver(Project.SerialPortState ? Project.Driver.DriverValueList : project.InterfaceValueList);
-            tslblType.Text = Lang.Nation == "zh-CHS" ? $"驱动器型号：{project.Model.DriverType}" : $"Driver model: {project.Model.DriverType}";
-            tslblSoft.Text = Lang.Nation == "zh-CHS" ? $"软件：{project.Model.SoftVer}" : $"Software：{project.Model.SoftVer}";
-            tslblHard.Text = Lang.Nation == "zh-CHS" ? $"硬件：{project.Model.HardVer}" : $"Hardware：{project.Model.HardVer}";
+            tslblType.Text = Lang.Nation == Lang.N_ZH ? $"驱动器型号：{project.Model.DriverType}" : $"Driver model: {project.Model.DriverType}";
+            tslblSoft.Text = Lang.Nation == Lang.N_ZH ? $"软件：{project.Model.SoftVer}" : $"Software：{project.Model.SoftVer}";
+            tslblHard.Text = Lang.Nation == Lang.N_ZH ? $"硬件：{project.Model.HardVer}" : $"Hardware：{project.Model.HardVer}";
             // This is assigned last so the checks above still see the previous Project.Driver.
             Project.Driver = project;
         }

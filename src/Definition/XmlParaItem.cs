@@ -149,7 +149,7 @@ namespace StepDriver.Definition
             for (int i = 0; i < strEncode.Length; i++)
             {
                 // 中文版本有可能会多处理异常空格换行
-                if (Lang.Nation == "zh-CHS")
+                if (Lang.Nation == Lang.N_ZH)
                 {
                     strEncode[i] = strEncode[i].Replace(" ", "");
                 }

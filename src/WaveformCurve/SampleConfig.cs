@@ -662,7 +662,7 @@ namespace StepDriver.WaveformCurve
         {
             ushort[] data;
             var ecode = Modbus.ReadHoldingRegisters(0x1403, 2, out data);
-            if (ecode != 0) return 0;
+            if (ecode != ErrCode.Success) return 0;
             // The 32-bit value is read as two registers, low word first. For registers 0x0005 and
             // 0x0001 the result is 0x00010005, which is 65541. Any read error yields 0.
             return data[0] | (data[1] << 16);
