@@ -23,14 +23,14 @@ namespace StepDriver
             object myObject = myObjectList;
             Read(ref myObject, string.Format("{0}/config/{1}", Application.StartupPath, "LanguagePack.xml"));
             myObjectList = myObject as List<LanguagePackage>;
-            List<String> chen = new List<string>();
+            List<String> zhEn = new List<string>();
             // The null check covers a file whose root does not deserialize as a list; the flat
             // list alternates Chinese and English, so a pair of two entries becomes [CH, EN].
             myObjectList?.ForEach(item =>
             {
-                chen.Add(item.CH_String); chen.Add(item.EN_String);
+                zhEn.Add(item.CH_String); zhEn.Add(item.EN_String);
             });
-            Lang.Add(chen);
+            Lang.Add(zhEn);
         }
 
         //反序列化
@@ -46,8 +46,7 @@ namespace StepDriver
         {
             try
             {
-                Type outType = o.GetType();
-                XmlSerializer mySerializer = new XmlSerializer(outType);
+                XmlSerializer mySerializer = new XmlSerializer(o.GetType());
                 o = mySerializer.Deserialize(myReader);
             }
             catch (Exception ex)

@@ -109,7 +109,7 @@ namespace StepDriver.CommConfig
             Utility.SetUIControl(combStopBits, m_spc.StopBits);
         }
 
-        private void Form1_Load(object sender, System.EventArgs e)
+        private void SerialPortConfigForm_Load(object sender, System.EventArgs e)
         {
             // Init fills the lists before SetControl selects saved values from them.
             Init();
@@ -262,7 +262,7 @@ namespace StepDriver.CommConfig
             this.Name = "SerialPortConfigForm";
             this.ShowInTaskbar = false;
             this.FormClosing += new FormClosingEventHandler(this.SerialPortConfigForm_FormClosing);
-            this.Load += new EventHandler(this.Form1_Load);
+            this.Load += new EventHandler(this.SerialPortConfigForm_Load);
             this.tableLayoutPanel1.ResumeLayout(false);
             this.tableLayoutPanel1.PerformLayout();
             this.panel1.ResumeLayout(false);
